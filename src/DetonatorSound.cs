@@ -1,0 +1,32 @@
+using UnityEngine;
+
+[AddComponentMenu("Scripts/Detonator/Sound")]
+[RequireComponent(typeof(Detonator))]
+public class DetonatorSound : DetonatorComponent
+{
+	public AudioClip[] audioClips;
+	public float minDistance = 20.0f;
+	public float maxDistance = 100.0f;
+	public float volume = 1.0f;
+	
+	public override void Explode()
+	{
+		if (this.detailThreshold > this.detail || this.audioClips == null || this.audioClips.Length == 0)
+			return;
+		
+		// Rounding makes the first and last clips half as likely as the rest: with three clips,
+		// values under 0.25 pick 0 and values above 0.75 pick 2.
+		int index = Mathf.RoundToInt(Random.value * (this.audioClips.Length - 1));
+		
+		// Every call adds another AudioSource to this object.
+		AudioSource audio = gameObject.AddComponent<AudioSource>();
+		audio.minDistance = this.minDistance;
+		audio.maxDistance = this.maxDistance;
+		audio.rolloffMode = AudioRolloffMode.Linear;
+		audio.volume = this.volume;
+		audio.playOnAwake = false;
+		audio.bypassEffects = true;
+		
+		audio.PlayOneShot(this.audioClips[index], 1.0f);
+	}
+}

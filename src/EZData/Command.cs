@@ -1,0 +1,7 @@
+namespace EZData
+{
+	/// <summary>
+	/// A callback that takes no arguments and returns nothing.
+	/// </summary>
+	public delegate void Command();
+}

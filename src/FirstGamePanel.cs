@@ -1,0 +1,19 @@
+using EZData;
+
+public class FirstGamePanel : Context
+{
+    private readonly Property<bool> _privateVisibleProperty = new Property<bool>();
+
+    public FirstGamePanel()
+    {   
+    }
+    #region Visible
+    public Property<bool> VisibleProperty { get { return _privateVisibleProperty; } } 
+    public bool Visible { get { return VisibleProperty.GetValue(); }  set { VisibleProperty.SetValue(value); } }
+    #endregion
+
+    public void Close()
+    {
+        Visible = !Visible;
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class FolCamera : MonoBehaviour
+{
+    void OnEnable()
+    {
+        FollowCamera.target = transform;
+    }
+
+    void OnDisable()
+    {
+        if (FollowCamera.target == transform) 
+        { 
+             FollowCamera.target = null;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using LibNoise;
+
+namespace LibNoise.Modfiers
+{
+    /// <summary>
+    /// Maps one input to one output; as a struct, copies are independent.
+    /// </summary>
+    public struct CurveControlPoint
+    {
+        public double Input;
+        public double Output;
+    }
+}
