@@ -21,6 +21,17 @@ public class Unit : Photon.MonoBehaviour
 	public int faction;
 
 	/// <summary>
+	/// Faction numbers the scripts name: 1 and 2 are the sides a player's tank takes (Unit.Start puts group 2 in 2 and
+	/// everyone else in 1), -1 is no faction and 3 is everyone against everyone.
+	/// </summary>
+
+	public static class Faction
+	{
+		public const int Player = 1;
+		public const int PlayerAlly = 2;
+	}
+
+	/// <summary>
 	/// Maximum health.
 	/// </summary>
 

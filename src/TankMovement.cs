@@ -1,6 +1,9 @@
 using UnityEngine;
 
-public class MovementTank : MonoBehaviour {
+public class TankMovement : MonoBehaviour {
+
+	// Read by UnitDustTrail: -1 to 1
+	public float drive;
 
 	// Use this for initialization
 	void Start () {

@@ -1,0 +1,7 @@
+public class ChatAddMassage
+{
+    public static void Add(string str)
+    {
+        ngui.Console(str);
+    }
+}

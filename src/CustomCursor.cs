@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CustomCursor : MonoBehaviour
+{
+    public static Vector2 screenPosition;
+}

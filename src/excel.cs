@@ -1,0 +1,7 @@
+using System.Collections;
+using UnityEngine;
+
+public class excel : MonoBehaviour
+{
+    public ArrayList paramList = new ArrayList();
+}

@@ -1,0 +1,4 @@
+// Stands in for Photon PUN's client: the room this client is in.
+public class Room : RoomInfo
+{
+}
