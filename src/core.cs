@@ -1,7 +1,12 @@
+using System.Collections;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
 
+/// <summary>
+/// The start of the game, on the Core object with the other managers: once every Start on Core has run it
+/// loads the options and sounds, connects to Photon, signs the player in, then shows the menu.
+/// </summary>
 public class core : MonoBehaviour
 {
     public static network network;
@@ -13,12 +18,31 @@ public class core : MonoBehaviour
 
     private void Awake()
     {
+        // A Core loaded again with the garage is destroyed by persistent; the first one stays in charge.
+        if (persistent.thisScript != null && persistent.thisScript.gameObject != gameObject)
+        {
+            return;
+        }
         network = GetComponent<network>();
         ngui = GetComponent<ngui>();
         photon = GetComponent<photon>();
         options = GetComponent<options>();
         sounds = GetComponent<sounds>();
         excel = GetComponent<excel>();
+    }
+
+    private IEnumerator Start()
+    {
+        yield return null;
+        options.Load();
+        sounds.Load();
+        StartCoroutine(photon.Load());
+        yield return StartCoroutine(network.Load());
+        ngui.DownloadColplete();
+        if (parameters.PLAYER_FIRSTGAME)
+        {
+            ngui.gui.firstGamePanel.Visible = true;
+        }
     }
 
     public static string MD5(string str)

@@ -89,6 +89,8 @@ public class network_sapi : MonoBehaviour
 
     private void SAPIAddFriends(string uids)
     {
+        core.network.users.friends = uids;
+        StartCoroutine(GetProfiles(uids));
     }
 
     /// <summary>
@@ -119,7 +121,7 @@ public class network_sapi : MonoBehaviour
             parameters.PLAYER_NAME = first_name + " " + last_name;
         }
 
-        core.network.users.LoadUserProfile(uid, first_name, last_name, photo);
+        StartCoroutine(core.network.users.LoadUserProfile(uid, first_name, last_name, photo));
     }
 
     private void SAPIProfilesLoaded()

@@ -336,6 +336,19 @@ public class network_users : MonoBehaviour
             temp.Add(user.uid, score);
         }
 
+        List<NetworkUser> rest = new List<NetworkUser>(sortered);
+        while (rest.Count > 0)
+        {
+            foreach (NetworkUser user in rest)
+            {
+                if (!SortIsThereAnyBigger(temp[user.uid], rest))
+                {
+                    output.Add(user);
+                    rest.Remove(user);
+                    break;
+                }
+            }
+        }
         return output;
     }
 

@@ -82,7 +82,7 @@ public class ngui : MonoBehaviour
                 gui.buttonPanel.LeavelIntInt = (int)Mathf.Round(int.Parse(core.network.users.player.kill) * 100 / core.network.users.player.nextEnemy);
             }
             gui.buttonPanel.LeavelString = core.network.users.player.leavel.ToString();
-            gui.buttonPanel.LeavelZvanie = leavelString[0];
+            gui.buttonPanel.LeavelZvanie = leavelString[core.network.users.player.leavel];
 
             gui.buttonPanel.EnemyString = displayedTime;
 
@@ -113,7 +113,7 @@ public class ngui : MonoBehaviour
 
             if (parameters.ENEMY < parameters.MAXENEMY)
             {
-                core.network.actions.GetPlayerEnemy();
+                core.network.actions.StartCoroutine(core.network.actions.GetPlayerEnemy());
                 time = 300;
             }
         }

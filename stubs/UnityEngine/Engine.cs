@@ -336,6 +336,7 @@ namespace UnityEngine
 			Time.levelLoadTime = Time.time;
 			Loading(scenes[index].Value);
 			foreach (GameObject go in Live()) go.SendMessage("OnLevelWasLoaded", index, SendMessageOptions.DontRequireReceiver);
+			FlushDestroys();
 			op.isDone = true;
 		}
 		public static bool isLoadingLevel { get { return pendingLevel >= 0; } }
@@ -359,13 +360,18 @@ namespace UnityEngine
 			Broadcast("Update");
 			RunCoroutines();
 			Broadcast("LateUpdate");
+			FlushDestroys();
+			Input.EndFrame();
+			if (pendingLevel >= 0) DoLoadLevel();
+		}
+		/// <summary>Objects destroyed during a load (as by a persistent object's twin) go before they Start.</summary>
+		static void FlushDestroys()
+		{
 			foreach (var d in destroyQueue.Where(d => d.Value <= Time.time).ToArray())
 			{
 				destroyQueue.Remove(d);
 				DestroyNow(d.Key);
 			}
-			Input.EndFrame();
-			if (pendingLevel >= 0) DoLoadLevel();
 		}
 
 		/// <summary>Runs frames at about 60 a second for the given seconds of wall-clock time.</summary>
