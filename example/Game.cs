@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using EZData;
 using UnityEngine;
 
@@ -22,6 +23,8 @@ public static class Game
         {
             result["uid"] = args[0];
             result["prefs"] = "prefs-" + args[0] + ".txt";
+            result["first_name"] = "Игрок";
+            result["last_name"] = args[0];
         }
         return result;
     }
@@ -33,7 +36,10 @@ public static class Game
         Engine.Reset();
         PlayerPrefs.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, values["prefs"]));
         Engine.Page = new Page(values).Call;
+        PhotonNetwork.serverAddress = values["photon"];
         Engine.RegisterScene(0, "Garage", Garage);
+        Engine.RegisterScene(1, "Map1", () => Map(1));
+        Engine.RegisterScene(2, "Map2", () => Map(2));
         Prefabs();
         Application.LoadLevel(0);
         Engine.Frame();
@@ -55,8 +61,69 @@ public static class Game
     static void Prefabs()
     {
         Engine.Prefab("Sound", go => go.AddComponent<AudioSource>().playOnAwake = false);
+        for (int i = 0; i < tankNames.Length; i++) Engine.Prefab(tankNames[i], TankPrefab);
+        string[] pickups = { "RasxodHp", "RasxodGuard", "RasxodExpl", "RasxodSpeed" };
+        for (int i = 0; i < pickups.Length; i++)
+        {
+            var type = (RasxodComponent.typeRasxod)i;
+            Engine.Prefab(pickups[i], go =>
+            {
+                go.tag = "RasxodGO";
+                go.AddComponent<PhotonView>();
+                var trigger = go.AddComponent<SphereCollider>();
+                trigger.isTrigger = true;
+                trigger.radius = 1.5f;
+                go.AddComponent<RasxodComponent>().currnetEnum = type;
+            });
+        }
     }
 
+    /// <summary>A player's tank: the body that drives, the turret with its gun and ammunition.</summary>
+    static void TankPrefab(GameObject go)
+    {
+        go.tag = "Player";
+        go.layer = 9;
+        var view = go.AddComponent<PhotonView>();
+        view.synchronization = ViewSynchronization.Unreliable;
+        view.observed = go.transform;
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        go.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 5f);
+        go.AddComponent<Unit>();
+        go.AddComponent<UnrialTankMovement>();
+        go.AddComponent<FollowCameraTarget>();
+        go.AddComponent<GalderoStyleAntiSpeedHack>();
+        var turret = Child(go.transform, "Turret", new Vector3(0f, 1.2f, 0f));
+        var barrel = Child(turret.transform, "Barrel", new Vector3(0f, 0.3f, 0.5f));
+        var gun = turret.AddComponent<TurningTurret>();
+        gun.gunBarrel = barrel.transform;
+        gun.firingPoint = Child(barrel.transform, "Firing Point", new Vector3(0f, 0f, 3f)).transform;
+        Child(turret.transform, "Ammo", Vector3.zero).AddComponent<Ammunition>().damageType = Ammunition.DamageType.Piercing;
+    }
+
+    /// <summary>Scenes 1 and 2, the battle maps: ground, spawn points for tanks and pick-ups, the follow camera.</summary>
+    static void Map(int number)
+    {
+        var ground = new GameObject("Ground");
+        ground.layer = 8;
+        var box = ground.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, -0.5f, 0f);
+        box.size = new Vector3(300f, 1f, 300f);
+        float size = number == 1 ? 60f : 90f;
+        for (int i = 0; i < 4; i++)
+        {
+            var corner = new Vector3(i % 2 == 0 ? -size : size, 0f, i < 2 ? -size : size);
+            new GameObject("Spawn " + (i + 1)) { tag = "Spawn" }.transform.position = corner;
+            new GameObject("Rasxod Spawn " + (i + 1)) { tag = "RasxodSpawn" }.transform.position = corner * 0.5f;
+        }
+        var rig = new GameObject("Camera Rig");
+        rig.transform.position = new Vector3(0f, 30f, -size);
+        rig.AddComponent<FollowCamera>();
+        rig.AddComponent<MainCamera>();
+        var cam = Child(rig.transform, "Main Camera", Vector3.zero);
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.AddComponent<AudioListener>();
+    }
     /// <summary>Scene 0: the Core object, the main camera and the garage with its tanks.</summary>
     static void Garage()
     {
@@ -64,8 +131,9 @@ public static class Game
         coreGO.AddComponent<persistent>();
         coreGO.AddComponent<core>();
         coreGO.AddComponent<network>();
-        coreGO.AddComponent<PhotonView>();
-        coreGO.AddComponent<photon>();
+        coreGO.AddComponent<PhotonView>().viewID = 1;
+        var p = coreGO.AddComponent<photon>();
+        p.rasxod = new[] { "RasxodHp", "RasxodGuard", "RasxodExpl", "RasxodSpeed" }.Select(n => (GameObject)Resources.Load(n)).ToArray();
         coreGO.AddComponent<options>();
         coreGO.AddComponent<AudioSource>().clip = AudioClip.Create("Music", 120f);
         var s = coreGO.AddComponent<sounds>();
@@ -91,9 +159,8 @@ public static class Game
         var select = profile.AddComponent<SelectTank>();
         for (int i = 0; i < tankNames.Length; i++)
         {
-            var tank = Child(profile.transform, tankNames[i], new Vector3(i * 10f, 0f, 0f));
             var node = Child(profile.transform, "Camera Node " + (i + 1), new Vector3(i * 10f, 3f, -8f));
-            select.tanks.Add(new Tank { tank = tank, cameraNode = node });
+            select.tanks.Add(new Tank { tank = (GameObject)Resources.Load(tankNames[i]), cameraNode = node });
         }
     }
 }

@@ -25,7 +25,7 @@ public class GalderoStyleAntiSpeedHack : Photon.MonoBehaviour
             if (photonView.isMine)
             {
                 bool reliable = false;
-				PhotonNetwork.RPC(photonView, "Anti", PhotonTargets.All, new object[] { reliable });
+				PhotonNetwork.RPC(photonView, "Anti", PhotonTargets.All, new object[0]);
                 
             }
         }

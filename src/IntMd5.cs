@@ -40,6 +40,6 @@ public class IntMd5
 	
 	private string GetHash(int _value)
 	{
-        return "";
+        return core.MD5(_value + hashKey);
 	}
 }

@@ -455,6 +455,7 @@ public class photon : Photon.MonoBehaviour
 	public void OnReceivedRoomListView()
 	{
 		online = 0;
+		ngui.gui.RoomList.Clear();
 		room = PhotonNetwork.GetRoomList();
 		for (int i=0; i<room.Length;i++)
 		{
@@ -468,6 +469,7 @@ public class photon : Photon.MonoBehaviour
 				r.Name = arrRoom[2];
 				r.Players = room[i].playerCount.ToString()+"/"+room[i].maxPlayers.ToString();
 				r.Conect = room[i].name;
+				ngui.gui.RoomList.Add(r);
 			}
 		}
 		ngui.gui.Online = Localization.instance.Get("Online")+" "+online.ToString();

@@ -8,6 +8,7 @@ using Xunit;
 public static class Client
 {
 	static GameServer server;
+	public static PhotonServer photonServer;
 	static int players;
 	public static readonly List<string> log = new List<string>();
 
@@ -17,13 +18,15 @@ public static class Client
 		{
 			server = new GameServer(0);
 			server.Start();
+			photonServer = new PhotonServer(0);
+			photonServer.Start();
 			Debug.output = TextWriter.Null;
 			Debug.Logged += line => { lock (log) log.Add(line); };
 		}
 		return new Dictionary<string, string>
 		{
 			{ "uid", uid }, { "auth_key", "key" + uid }, { "server_url", "http://127.0.0.1:" + server.Port + "/server/server.php" },
-			{ "language", "ru" }, { "network", "vk" }, { "fullscreen", "0" }, { "prefs", "prefs-" + uid + ".txt" },
+			{ "language", "ru" }, { "network", "vk" }, { "fullscreen", "0" }, { "prefs", "prefs-" + uid + ".txt" }, { "photon", "127.0.0.1:" + photonServer.Port },
 			{ "first_name", "Иван" }, { "last_name", "Броневой" }, { "photo", "" }, { "friends", uid }
 		};
 	}

@@ -28,27 +28,33 @@ public class PhotonView : UnityEngine.MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs an arrived RPC on this object's components: every [RPC] method of that name. A last parameter of type
-	/// PhotonMessageInfo takes the call's info and the others take the first arguments sent (any more are dropped);
-	/// a method returning IEnumerator is started as a coroutine of its component.
+	/// Runs an RPC on this object's components: every [RPC] method of that name. A last parameter of type
+	/// PhotonMessageInfo takes the call's info; the arguments sent take the others, converted to their types as they
+	/// arrive from the wire (a player by its actor number). A method returning IEnumerator is started as a coroutine.
 	/// </summary>
 	internal void ExecuteRpc(string methodName, PhotonPlayer sender, object[] parameters)
 	{
+		bool found = false;
 		foreach (UnityEngine.MonoBehaviour c in GetComponents<UnityEngine.MonoBehaviour>())
 			for (Type t = c.GetType(); t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (m.Name != methodName || !m.IsDefined(typeof(RPC), false)) continue;
 					ParameterInfo[] ps = m.GetParameters();
-					object[] args = parameters;
-					if (ps.Length > 0 && ps[ps.Length - 1].ParameterType == typeof(PhotonMessageInfo))
+					bool withInfo = ps.Length > 0 && ps[ps.Length - 1].ParameterType == typeof(PhotonMessageInfo);
+					if (ps.Length - (withInfo ? 1 : 0) != parameters.Length) continue;
+					object[] args = new object[ps.Length];
+					for (int i = 0; i < parameters.Length; i++)
 					{
-						args = new object[ps.Length];
-						Array.Copy(parameters, args, Math.Min(parameters.Length, ps.Length - 1));
-						args[ps.Length - 1] = new PhotonMessageInfo { sender = sender };
+						Type type = ps[i].ParameterType;
+						object a = parameters[i];
+						args[i] = a == null || type.IsInstanceOfType(a) ? a : type == typeof(PhotonPlayer) ? PhotonNetwork.Find(a) : type.IsEnum ? Enum.ToObject(type, a) : Convert.ChangeType(a, type);
 					}
+					if (withInfo) args[ps.Length - 1] = new PhotonMessageInfo { sender = sender };
+					found = true;
 					object result = m.Invoke(c, args);
 					if (result is IEnumerator) c.StartCoroutine((IEnumerator)result);
 				}
+		if (!found) Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" that takes " + parameters.Length + " argument(s)");
 	}
 }
