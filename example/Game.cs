@@ -40,6 +40,7 @@ public static class Game
         Engine.RegisterScene(0, "Garage", Garage);
         Engine.RegisterScene(1, "Map1", () => Map(1));
         Engine.RegisterScene(2, "Map2", () => Map(2));
+        Engine.RegisterScene(3, "Frozen", KitScenes.Frozen);
         Prefabs();
         Application.LoadLevel(0);
         Engine.Frame();
@@ -61,6 +62,20 @@ public static class Game
     static void Prefabs()
     {
         Engine.Prefab("Sound", go => go.AddComponent<AudioSource>().playOnAwake = false);
+        Engine.Prefab("Laser", go => go.AddComponent<MeshRenderer>());
+        Engine.Prefab("PlayerName", go => go.AddComponent<UILabel>());
+        Engine.Prefab("Explosion", go =>
+        {
+            go.AddComponent<Detonator>();
+            go.AddComponent<DetonatorForcewave>().explosionRadius = 8f;
+        });
+        Engine.Prefab("Shell Explosion", go =>
+        {
+            go.AddComponent<Detonator>();
+            var wave = go.AddComponent<DetonatorForcewave>();
+            wave.explosionRadius = 4f;
+            wave.explosionDamage = 30f;
+        });
         for (int i = 0; i < tankNames.Length; i++) Engine.Prefab(tankNames[i], TankPrefab);
         string[] pickups = { "RasxodHp", "RasxodGuard", "RasxodExpl", "RasxodSpeed" };
         for (int i = 0; i < pickups.Length; i++)
@@ -87,17 +102,27 @@ public static class Game
         view.synchronization = ViewSynchronization.Unreliable;
         view.observed = go.transform;
         go.AddComponent<Rigidbody>().isKinematic = true;
-        go.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 5f);
-        go.AddComponent<Unit>();
+        var body = go.AddComponent<BoxCollider>();
+        body.center = new Vector3(0f, 1f, 0f);
+        body.size = new Vector3(3f, 2f, 5f);
+        go.AddComponent<Unit>().explosionPrefab = (GameObject)Resources.Load("Explosion");
+        go.AddComponent<UnitHUD>();
         go.AddComponent<UnrialTankMovement>();
         go.AddComponent<FollowCameraTarget>();
         go.AddComponent<GalderoStyleAntiSpeedHack>();
-        var turret = Child(go.transform, "Turret", new Vector3(0f, 1.2f, 0f));
+        var model = Child(go.transform, "Body", new Vector3(0f, 1f, 0f));
+        model.AddComponent<MeshRenderer>();
+        model.transform.localScale = new Vector3(3f, 2f, 5f);
+        var turret = Child(go.transform, "Turret", new Vector3(0f, 2.2f, 0f));
         var barrel = Child(turret.transform, "Barrel", new Vector3(0f, 0.3f, 0.5f));
         var gun = turret.AddComponent<TurningTurret>();
         gun.gunBarrel = barrel.transform;
         gun.firingPoint = Child(barrel.transform, "Firing Point", new Vector3(0f, 0f, 3f)).transform;
-        Child(turret.transform, "Ammo", Vector3.zero).AddComponent<Ammunition>().damageType = Ammunition.DamageType.Piercing;
+        gun.laserPrefab = (GameObject)Resources.Load("Laser");
+        turret.AddComponent<AimAtEnemy>();
+        var ammo = Child(turret.transform, "Ammo", Vector3.zero).AddComponent<Ammunition>();
+        ammo.damageType = Ammunition.DamageType.Piercing;
+        ammo.explosionPrefab = (GameObject)Resources.Load("Shell Explosion");
     }
 
     /// <summary>Scenes 1 and 2, the battle maps: ground, spawn points for tanks and pick-ups, the follow camera.</summary>
@@ -121,8 +146,34 @@ public static class Game
         rig.AddComponent<MainCamera>();
         var cam = Child(rig.transform, "Main Camera", Vector3.zero);
         cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
+        cam.AddComponent<Camera>().cullingMask = ~(1 << 5);
         cam.AddComponent<AudioListener>();
+
+        new GameObject("Stats").AddComponent<Stats>();
+        var config = new GameObject("Game Config").AddComponent<GameConfig>();
+        config.aimBoxTexture = new Texture2D(32, 32);
+        config.aimCrossTexture = new Texture2D(16, 16);
+        config.hp = config.guard = config.expl = config.speed = new Texture2D(20, 20);
+        config.nameStyle = new GUIStyle();
+        config.nameStyleRed = new GUIStyle();
+        config.actionStyle = new GUIStyle();
+        new GameObject("SCT Config").AddComponent<SCTConfig>().style = new GUIStyle { fontSize = 14 };
+        var ui = new GameObject("UI Root") { layer = 5 };
+        var uiCamera = Child(ui.transform, "UI Camera", Vector3.zero);
+        uiCamera.layer = 5;
+        uiCamera.AddComponent<Camera>().cullingMask = 1 << 5;
+        var buttons = ui.AddComponent<MyBut>();
+        buttons._parent = ui.transform;
+        buttons._font = ui.AddComponent<UIFont>();
+        for (int group = 1; group <= 2; group++)
+        {
+            var list = Child(ui.transform, "Player List " + group, new Vector3(group == 1 ? -400f : 400f, 300f, 0f));
+            list.layer = 5;
+            var names = list.AddComponent<PlayerListName>();
+            names.playerNamePref = (GameObject)Resources.Load("PlayerName");
+            names.grid = list.AddComponent<UIGrid>();
+            names.gr = group;
+        }
     }
     /// <summary>Scene 0: the Core object, the main camera and the garage with its tanks.</summary>
     static void Garage()

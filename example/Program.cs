@@ -29,19 +29,20 @@ public static class Program
             lock (lines) if (lines.Count > 0) line = lines.Dequeue();
             if (line == null)
             {
-                if (inputClosed) return;
+                if (inputClosed) break;
                 Engine.Run(0f);
                 continue;
             }
             try
             {
-                if (!Run(line.Trim())) return;
+                if (!Run(line.Trim())) break;
             }
             catch (Exception e)
             {
                 Console.WriteLine("! " + e.Message);
             }
         }
+        Engine.Quit();
     }
 
     /// <summary>One typed command; false on quit.</summary>

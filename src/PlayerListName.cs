@@ -15,6 +15,8 @@ public class PlayerListName : Photon.MonoBehaviour {
 
 
 	void Update () {
+		foreach (MyPlayer player in core.photon.playersList)
+			if (!list.Exists(e => e.playerName == player.photonPlayer.name)) list.Add(new PlayerClass { group = player.group, playerName = player.photonPlayer.name });
 		if (list != null) {
 						foreach (PlayerClass entry in list) {
 								// Setting ngui below stops a second label for the same entry on

@@ -421,6 +421,14 @@ public class Unit : Photon.MonoBehaviour
 						}
 					}
 				}
+
+				foreach (OnDamageCallback callback in damageSource.onDamagedUnit) callback(this);
+				foreach (OnDamageCallback callback in onDamagedBy) callback(damageSource);
+				if (mCurrentHealth <= 0f)
+				{
+					foreach (OnDamageCallback callback in damageSource.onDestroyedUnit) callback(this);
+					foreach (OnDamageCallback callback in onDestroyedBy) callback(damageSource);
+				}
 				
 				return (baseShields > 0) ? 1f - mCurrentShields / baseShields : 1f;
 			}

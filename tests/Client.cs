@@ -12,17 +12,18 @@ public static class Client
 	static int players;
 	public static readonly List<string> log = new List<string>();
 
+	static Client()
+	{
+		server = new GameServer(0);
+		server.Start();
+		photonServer = new PhotonServer(0);
+		photonServer.Start();
+		Debug.output = TextWriter.Null;
+		Debug.Logged += line => { lock (log) log.Add(line); };
+	}
+
 	public static Dictionary<string, string> Settings(string uid)
 	{
-		if (server == null)
-		{
-			server = new GameServer(0);
-			server.Start();
-			photonServer = new PhotonServer(0);
-			photonServer.Start();
-			Debug.output = TextWriter.Null;
-			Debug.Logged += line => { lock (log) log.Add(line); };
-		}
 		return new Dictionary<string, string>
 		{
 			{ "uid", uid }, { "auth_key", "key" + uid }, { "server_url", "http://127.0.0.1:" + server.Port + "/server/server.php" },

@@ -59,7 +59,12 @@ public class PhotonPeer : IDisposable
 
 	public bool Got(string ev, Func<Hashtable, bool> match)
 	{
-		lock (received) return received.Any(m => (string)m["ev"] == ev && match(m));
+		return All(ev, match).Length > 0;
+	}
+
+	public Hashtable[] All(string ev, Func<Hashtable, bool> match)
+	{
+		lock (received) return received.Where(m => (string)m["ev"] == ev && match(m)).ToArray();
 	}
 
 	public void Join(string room)

@@ -399,6 +399,12 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// <summary>The player quits: every object gets OnApplicationQuit.</summary>
+		public static void Quit()
+		{
+			foreach (GameObject go in Live()) go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
+		}
+
 		/// <summary>Destroys every object, kept ones too, and forgets scenes and prefabs: a fresh engine (for a new start).</summary>
 		public static void Reset()
 		{
