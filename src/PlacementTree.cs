@@ -30,7 +30,7 @@ public class PlacementTree
 	List<Entry> mEntries = new List<Entry>();
 
 	/// <summary>
-	/// Divide the quad into cells of the specified size. Structures are placed on cell corners.
+	/// Divide the quad into cells of the specified size. Structures are placed on cell corners, kept within the quad.
 	/// </summary>
 
 	public void Partition (float x, float y) { mCell = new Vector2(x, y); }
@@ -48,8 +48,8 @@ public class PlacementTree
 		{
 			Vector2 pos = new Vector2(Mathf.Lerp(min.x + half, max.x - half, mRand.GenerateFloat()),
 				Mathf.Lerp(min.y + half, max.y - half, mRand.GenerateFloat()));
-			pos.x = Mathf.Round(pos.x / mCell.x) * mCell.x;
-			pos.y = Mathf.Round(pos.y / mCell.y) * mCell.y;
+			pos.x = Mathf.Clamp(Mathf.Round(pos.x / mCell.x) * mCell.x, min.x + half, max.x - half);
+			pos.y = Mathf.Clamp(Mathf.Round(pos.y / mCell.y) * mCell.y, min.y + half, max.y - half);
 			bool free = true;
 			foreach (Entry e in mEntries) if ((e.pos - pos).magnitude < e.size * 0.5f + half) { free = false; break; }
 

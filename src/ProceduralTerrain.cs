@@ -127,6 +127,7 @@ public class ProceduralTerrain : MonoBehaviour
 		else if (mStage == 3 && mInitializing == 0)
 		{
 			mStage = 0;
+			foreach (Transform child in mTerrainGO.transform) child.gameObject.SetActive(true);
 		}
 
 		if (mStage == 0 && mTerrain != null && mResetNeighbours)
