@@ -40,8 +40,8 @@ public class photon : Photon.MonoBehaviour
 		{
 			print ("Create Rasxod");
 			GameObject[] spawnPointsTanks = GameObject.FindGameObjectsWithTag("RasxodSpawn");
-			int rand = UnityEngine.Random.Range (0, spawnPointsTanks.Length - 1);
-			int rand1 = UnityEngine.Random.Range(0, rasxod.Length - 1);	
+			int rand = UnityEngine.Random.Range (0, spawnPointsTanks.Length);
+			int rand1 = UnityEngine.Random.Range(0, rasxod.Length);	
 			PhotonNetwork.InstantiateSceneObject(rasxod[rand1].name, spawnPointsTanks[rand].transform.position, Quaternion.identity, 9, null);	
 		}
 	}
