@@ -94,11 +94,9 @@ public static class PhotonNetwork
 		socket = null;
 		writer = null;
 		connected = roomListArrived = false;
-		room = null;
 		roomList = new RoomInfo[0];
 		player.ID = 1;
-		players = new List<PhotonPlayer> { player };
-		masterClient = player;
+		Alone();
 		isMessageQueueRunning = true;
 		connectionStateDetailed = PeerState.Uninitialized;
 	}
@@ -230,6 +228,14 @@ public static class PhotonNetwork
 		}
 	}
 
+	/// <summary>Out of any room: the local player alone, its own master.</summary>
+	static void Alone()
+	{
+		room = null;
+		players = new List<PhotonPlayer> { player };
+		masterClient = player;
+	}
+
 	static void Handle(string ev, Hashtable m)
 	{
 		switch (ev)
@@ -246,11 +252,9 @@ public static class PhotonNetwork
 			case "lost":
 				bool was = connected;
 				connected = false;
-				room = null;
 				writer = null;
 				socket = null;
-				players = new List<PhotonPlayer> { player };
-				masterClient = player;
+				Alone();
 				connectionStateDetailed = PeerState.Disconnected;
 				if (was) SendMonoMessage("OnConnectionFail");
 				SendMonoMessage("OnDisconnectedFromPhoton");
@@ -288,9 +292,7 @@ public static class PhotonNetwork
 				SendMonoMessage("OnPhotonPlayerDisconnected", gone);
 				break;
 			case "left":
-				room = null;
-				players = new List<PhotonPlayer> { player };
-				masterClient = player;
+				Alone();
 				connectionStateDetailed = PeerState.JoinedLobby;
 				SendMonoMessage("OnLeftRoom");
 				break;
