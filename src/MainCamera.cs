@@ -70,6 +70,7 @@ public class MainCamera : MonoBehaviour
 				mCam.transform.localPosition = Vector3.zero;
 				mCam.transform.localRotation = Quaternion.identity;
 				mCam.transform.localScale = Vector3.one;
+				mCam.backgroundColor = backgroundColor;
 			}
 		}
 	}

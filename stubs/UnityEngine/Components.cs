@@ -55,8 +55,8 @@ namespace UnityEngine
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public Shader shader;
 		public int renderQueue;
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; values = new Dictionary<string, object>(source.values); }
+		public Material(Shader shader) { this.shader = shader; name = ""; }
+		public Material(Material source) { shader = source.shader; name = source.name; values = new Dictionary<string, object>(source.values); }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { object v; return values.TryGetValue("_Scale", out v) ? (Vector2)v : Vector2.one; } set { values["_Scale"] = value; } }
@@ -74,10 +74,21 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material[] mMaterials = { new Material((Shader)null) };
+		[NonSerialized] bool mInstanced;
 		public bool enabled = true, castShadows = true, receiveShadows = true;
-		public Material material { get { return mMaterials[0]; } set { mMaterials[0] = value; } }
+		/// <summary>As in the engine, the first use gives this renderer its own copies of the (shared) materials.</summary>
+		public Material material { get { return materials[0]; } set { mMaterials[0] = value; mInstanced = true; } }
 		public Material sharedMaterial { get { return mMaterials[0]; } set { mMaterials[0] = value; } }
-		public Material[] materials { get { return mMaterials; } set { mMaterials = value; } }
+		public Material[] materials
+		{
+			get
+			{
+				if (!mInstanced) mMaterials = mMaterials.Select(m => m == null ? null : new Material(m)).ToArray();
+				mInstanced = true;
+				return mMaterials;
+			}
+			set { mMaterials = value; mInstanced = true; }
+		}
 		public Material[] sharedMaterials { get { return mMaterials; } set { mMaterials = value; } }
 		/// <summary>The world bounds: a unit cube scaled with the transform.</summary>
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }

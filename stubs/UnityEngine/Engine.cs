@@ -283,7 +283,7 @@ namespace UnityEngine
 			bool engine = type.Assembly == typeof(Object).Assembly;
 			for (Type t = type; t != null && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (engine || f.IsPublic && !f.IsNotSerialized || f.IsDefined(typeof(SerializeField), false))
+					if (engine ? !f.IsNotSerialized : f.IsPublic && !f.IsNotSerialized || f.IsDefined(typeof(SerializeField), false))
 						f.SetValue(to, Remap(f.GetValue(from), map));
 		}
 		static object Remap(object value, Dictionary<object, object> map)
