@@ -17,13 +17,15 @@ public class ShopTests
 
 		BuyRashodPanel shop = ngui.gui.buyRashodPanel;
 		Assert.Equal(new[] { "5", "5", "8", "8" }, new[] { shop.Hp, shop.Guard, shop.Expl, shop.Speed });
+		// Each purchase refreshes the inventory; one made while a refresh runs is shown by the next.
 		Assert.Equal("Вы купили расходник.", Client.Message(shop.ClickHp));
 		Assert.True(Client.Until(() => ngui.gui.rashod.Hp == "2"));
 		Assert.Equal("Вы купили расходник.", Client.Message(shop.ClickGuard));
+		Assert.True(Client.Until(() => ngui.gui.rashod.Guard == "2"));
 		Assert.Equal("Вы купили расходник.", Client.Message(shop.ClickExpl));
+		Assert.True(Client.Until(() => ngui.gui.rashod.Expl == "2"));
 		Assert.Equal("Вы купили расходник.", Client.Message(shop.ClickSpeed));
 		Assert.True(Client.Until(() => ngui.gui.rashod.Speed == "2"));
-		Assert.Equal(new[] { "2", "2", "2" }, new[] { ngui.gui.rashod.Guard, ngui.gui.rashod.Expl, ngui.gui.rashod.Speed });
 		Assert.Equal(24, parameters.PLAYER_PLATINUM);
 
 		for (int i = 0; i < 4; i++) Client.Message(shop.ClickExpl);
