@@ -41,6 +41,7 @@ public static class Game
         Engine.RegisterScene(1, "Map1", () => Map(1));
         Engine.RegisterScene(2, "Map2", () => Map(2));
         Engine.RegisterScene(3, "Frozen", KitScenes.Frozen);
+        Engine.RegisterScene(4, "Tutorial", KitScenes.Tutorial);
         Prefabs();
         Application.LoadLevel(0);
         Engine.Frame();

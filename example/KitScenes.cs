@@ -19,6 +19,7 @@ public static partial class KitScenes
         player.AddComponent<Rigidbody>().isKinematic = true;
         player.AddComponent<UnrialTankMovement>().maxSpeed = 50f;
         Components();
+        Missions();
     }
 
     /// <summary>A texture set laid where the height (0..1) and the slope (degrees) are in range.</summary>

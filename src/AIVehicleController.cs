@@ -68,6 +68,7 @@ public class AIVehicleController : MonoBehaviour
 			else if (mHitPoints > mUnit.currentHealth || mShieldPoints > mUnit.currentShields)
 			{
 				mHitPoints = mUnit.currentHealth;
+				mShieldPoints = mUnit.currentShields;
 				// LOSING HEALTH: Increase agro for some time
 				mAgroMult = 2f;
 				mAgroStart = Time.time + 5f;

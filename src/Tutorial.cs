@@ -44,7 +44,7 @@ public class Tutorial : MonoBehaviour
 	void MyGUI ()
 	{
 		bool playerWon = (watchedGameObject == null || (mUnit != null &&
-			mUnit.faction != Unit.Faction.PlayerAlly && mUnit.faction != Unit.Faction.Player));
+			(mUnit.faction == Unit.Faction.PlayerAlly || mUnit.faction == Unit.Faction.Player)));
 
 		if (previous != null)
 		{

@@ -450,10 +450,12 @@ public class Unit : Photon.MonoBehaviour
 		{
 			if (explosionPrefab != null) Instantiate(explosionPrefab, transform.position, Quaternion.identity);
 
-			if (photonView.isMine)
+			if (photonView.isMine && gameObject == core.photon.Player)
 			{
 				core.photon.AmDestroy(photonView.owner, killer);
 			}
+			// Any other unit (the kit's) lets its respawner go and destroys itself
+			else if (photonView.isMine) { BroadcastMessage("OnAboutToDestroy", null, SendMessageOptions.DontRequireReceiver); DestroySelf(); }
 		}
 		
 		mLastVisible = Time.time;

@@ -255,7 +255,9 @@ namespace UnityEngine
 		public static GUISkin skin = new GUISkin();
 		public static Matrix4x4 matrix;
 		public static void Label(Rect r, string text) { }
-		public static void Label(Rect r, string text, GUIStyle style) { }
+		/// <summary>Tells the host each label text drawn (nothing is drawn).</summary>
+		public static event Action<string> Drawn;
+		public static void Label(Rect r, string text, GUIStyle style) { if (Drawn != null) Drawn(text); }
 		public static void Label(Rect r, GUIContent content, GUIStyle style) { }
 		public static void Label(Rect r, Texture image) { }
 		public static void Box(Rect r, string text) { }

@@ -34,7 +34,7 @@ namespace UnityEngine
 	{
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; }
-		public static bool isEditor { get { return false; } }
+		public static bool isEditor { get; set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool isLoadingLevel { get { return Engine.isLoadingLevel; } }
 		public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
