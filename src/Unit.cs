@@ -313,6 +313,13 @@ public class Unit : Photon.MonoBehaviour
 			mNextCheck = Time.time + 0.1f + 0.1f * mRand.GenerateFloat();
 			if (MainCamera.IsVisible(transform.position)) mLastVisible = Time.time;
 		}
+
+		// The game panel shows the player's own tank
+		if (gameObject == core.photon.Player)
+		{
+			parameters.currentHp = mCurrentHealth;
+			parameters.currentGuard = mCurrentShields;
+		}
 	}
 
 	void DestroySelf ()

@@ -38,6 +38,7 @@ public class BattleTests
 		Assert.Contains(GameObject.FindGameObjectsWithTag("Spawn"), s => (s.transform.position - mine.transform.position).magnitude < 0.5f);
 		Assert.Equal(1030, mine.baseHealth);
 		Assert.Equal(103, mine.baseShields);
+		Assert.Equal(new[] { "1030", "103" }, new[] { ngui.gui.gamePanel.HP, ngui.gui.gamePanel.Guard });
 		Assert.Equal(10f, mine.GetComponent<UnrialTankMovement>().maxSpeed);
 		Ammunition ammo = mine.GetComponentInChildren<Ammunition>();
 		Assert.Equal(new[] { 154f, 103f, 1.94f }, new[] { ammo.maxDamage, ammo.minDamage, ammo.rechargeTime });
@@ -148,12 +149,13 @@ public class BattleTests
 			string room = RoomName(2, 1);
 			peer.Send("op", "create", "room", room, "max", 10, "name", "Пётр");
 			peer.actor = (int)peer.Wait("joined")["actor"];
-			int view = peer.Tank(new Vector3(5f, 0f, 5f));
 			Client.SignIn();
 			Assert.True(Client.Until(() => ngui.gui.RoomList.Count == 1));
 			ngui.gui.buttonPanel.InBattle();
 			int me = (int)peer.Wait("join")["actor"];
+			// The peer's client tells the newcomer its group, then (re)spawns its tank.
 			peer.Send("op", "rpc", "view", 1, "m", "UpdatePlayerList", "a", new ArrayList { peer.actor, 0, 0, 1 }, "to", me);
+			int view = peer.Tank(new Vector3(5f, 0f, 5f));
 			Assert.True(Client.Until(() => core.photon.Player != null));
 			Engine.Run(0.1f);
 			Assert.Equal(2, core.photon.myGroup);

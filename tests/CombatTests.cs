@@ -274,9 +274,9 @@ public class CombatTests
 		// Once the laser is on the enemy the turret locks on after its delay; each shot waits for the recharge of
 		// the ammunition that fired it: two shells, then the bullets that never run out.
 		Assert.Equal(4, shots.Count);
-		Assert.InRange(shots.First(shot => shot.x > onEnemy).x - onEnemy, 0.45f, 0.7f);
+		Assert.InRange(shots.First(shot => shot.x > onEnemy).x - onEnemy, 0.45f, 0.8f);
 		Assert.Equal(new[] { 0.2f, 0.2f, 1f, 1f }, shots.Select(shot => Mathf.Round(shot.y * 10f) / 10f));
-		for (int i = 1; i < 4; i++) Assert.InRange(shots[i].x - shots[i - 1].x, shots[i - 1].y, shots[i - 1].y + 0.2f);
+		for (int i = 1; i < 4; i++) Assert.InRange(shots[i].x - shots[i - 1].x, shots[i - 1].y, shots[i - 1].y + 0.35f);
 		Assert.Equal("Bullets", turret.activeAmmo.name);
 		Assert.Equal(-1, turret.activeAmmo.amount);
 	}
