@@ -30,8 +30,6 @@ public class GameServer
     static readonly int[] RASHOD_PRICES = { 5, 5, 8, 8 };
     static readonly string[] COLUMNS = { "id", "reload", "max", "min", "guard", "speed", "hp" };
 
-    /// <summary>The clock whose UTC date decides the daily prize.</summary>
-    public Func<DateTime> Clock = () => DateTime.UtcNow;
     public int Port { get; private set; }
 
     HttpListener listener;
@@ -195,7 +193,7 @@ public class GameServer
     Hashtable PlayerInfo(Player p, bool login)
     {
         string prize = "0";
-        DateTime today = Clock().Date;
+        DateTime today = DateTime.UtcNow.Date;
         if (login && p.lastLogin != today)
         {
             // A run of days goes on from yesterday's login, up to the sixth day; else it starts again.
