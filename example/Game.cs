@@ -102,7 +102,7 @@ public static class Game
         var view = go.AddComponent<PhotonView>();
         view.synchronization = ViewSynchronization.Unreliable;
         view.observed = go.transform;
-        go.AddComponent<Rigidbody>().isKinematic = true;
+        go.AddComponent<Rigidbody>().mass = 2000f;
         var body = go.AddComponent<BoxCollider>();
         body.center = new Vector3(0f, 1f, 0f);
         body.size = new Vector3(3f, 2f, 5f);

@@ -120,7 +120,7 @@ public static partial class KitScenes
     static GameObject Tank(GameObject go, int faction)
     {
         go.AddComponent<PhotonView>().viewID = ++missionViews;
-        go.AddComponent<Rigidbody>();
+        go.AddComponent<Rigidbody>().mass = 2000f;
         var box = go.AddComponent<BoxCollider>();
         box.center = Vector3.up;
         box.size = new Vector3(3f, 2f, 5f);

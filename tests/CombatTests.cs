@@ -34,7 +34,7 @@ public class CombatTests
 	{
 		int view;
 		TeamBattle();
-		using (PhotonPeer peer = Join(2, new Vector3(0f, 0f, 500f), out view))
+		using (PhotonPeer peer = Join(2, new Vector3(0f, 0f, 140f), out view))
 		{
 			Unit mine = Mine, theirs = Theirs(view);
 			Assert.True(Client.Until(() => theirs.currentShields == 150f));
@@ -76,6 +76,9 @@ public class CombatTests
 			Assert.NotNull(GameObject.Find("Explosion(Clone)"));
 			Assert.True(Client.Until(() => core.photon.Player != null && core.photon.Player.GetComponent<Unit>().currentHealth == 1030f));
 			Assert.Contains(GameObject.FindGameObjectsWithTag("Spawn"), s => (s.transform.position - core.photon.Player.transform.position).magnitude < 0.5f);
+			// Given the pitched camera's rotation, it falls level onto the ground
+			Engine.Run(0.2f);
+			Assert.True(Vector3.Dot(core.photon.Player.transform.up, Vector3.up) > 0.999f && Mathf.Abs(core.photon.Player.transform.position.y) < 0.01f);
 
 			Assert.Equal("1", ngui.gui.GuiPlayerList1[0].Deaths);
 			Assert.Equal("1", ngui.gui.GuiPlayerList2[0].Kills);
@@ -90,7 +93,7 @@ public class CombatTests
 	{
 		int view;
 		TeamBattle();
-		using (PhotonPeer peer = Join(2, new Vector3(0f, 0f, 500f), out view))
+		using (PhotonPeer peer = Join(2, new Vector3(0f, 0f, 140f), out view))
 		{
 			int me = PhotonNetwork.player.ID;
 			var countdown = new System.Collections.Generic.List<string>();
@@ -116,7 +119,7 @@ public class CombatTests
 	{
 		int view;
 		TeamBattle();
-		using (PhotonPeer peer = Join(2, new Vector3(0f, 0f, 500f), out view))
+		using (PhotonPeer peer = Join(2, new Vector3(0f, 0f, 140f), out view))
 		{
 			Transform list1 = GameObject.Find("Player List 1").transform, list2 = GameObject.Find("Player List 2").transform;
 			Assert.Equal(1, list1.childCount);

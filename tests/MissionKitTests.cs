@@ -47,7 +47,7 @@ public class MissionKitTests
 	static Vehicle Car(int faction)
 	{
 		GameObject go = U("Car", 0f, 0f, faction, 100).gameObject;
-		go.AddComponent<Rigidbody>();
+		go.AddComponent<Rigidbody>().useGravity = false;
 		var car = go.AddComponent<Vehicle>();
 		var w = new Transform[4];
 		for (int i = 0; i < 4; i++) w[i] = new GameObject("Wheel") { transform = { parent = go.transform, localPosition = new Vector3(i % 2 == 0 ? 1.5f : -1.5f, 0.4f, i < 2 ? 1.8f : -1.8f) } }.transform;
@@ -127,6 +127,26 @@ public class MissionKitTests
 		// Idle, unseen for 3 s: it stops
 		Assert.False(car.rigidbody.isKinematic);
 		Assert.True(Engine.RunUntil(() => car.rigidbody.isKinematic, 4f));
+	}
+
+	[Fact]
+	public void AIVehicleDrivesOnItsWheelsThroughItsGears()
+	{
+		Vehicle car = null;
+		Scene(delegate
+		{
+			var ground = new GameObject("Ground").AddComponent<BoxCollider>();
+			ground.center = new Vector3(0f, -0.5f, 0f);
+			ground.size = new Vector3(400f, 1f, 400f);
+			car = Car(2);
+			car.rigidbody.useGravity = true;
+			car.rigidbody.mass = 2000f;
+			car.gameObject.AddComponent<AIVehicleController>();
+			U("Enemy", 0f, 39f, 1);
+		});
+		Assert.True(Engine.RunUntil(() => Gear(car) == 2, 3f));
+		Vector3 at = car.transform.position;
+		Assert.True(at.z > 3f && Mathf.Abs(at.y) < 0.01f, at.ToString());
 	}
 
 	[Fact]

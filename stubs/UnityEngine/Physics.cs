@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): plain physics. Colliders have world bounds; Raycast, OverlapSphere
-// and trigger enter/exit work on them; a rigidbody moves where it is told and by its velocity, with no dynamics.
+// and trigger enter/exit work on them; a rigidbody moves where it is told and by its velocity, falls and rests on the
+// ground, and is driven by its grounded wheels; no other dynamics.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -93,6 +94,9 @@ namespace UnityEngine
 				{
 					float lo = Mathf.Max(0f, t - step), hi = t;
 					for (int i = 0; i < 16; i++) { float m = (lo + hi) * 0.5f; if (ray.GetPoint(m).y <= GroundAt(ray.GetPoint(m))) hi = m; else lo = m; }
+					p = ray.GetPoint(hi);
+					normal = new Vector3(GroundAt(p - Vector3.right * step) - GroundAt(p + Vector3.right * step), 2f * step,
+						GroundAt(p - Vector3.forward * step) - GroundAt(p + Vector3.forward * step)).normalized;
 					return hi;
 				}
 			}
@@ -105,7 +109,8 @@ namespace UnityEngine
 	public struct WheelFrictionCurve { public float extremumSlip, extremumValue, asymptoteSlip, asymptoteValue, stiffness; }
 	public struct WheelHit { public Vector3 point, normal, forwardDir, sidewaysDir; public float force, forwardSlip, sidewaysSlip; public Collider collider; }
 
-	/// <summary>Holds what is set on it; grounded when a collider lies within its radius below it; turns at the rate its rigidbody moves.</summary>
+	/// <summary>Grounded when a collider lies within its radius below it; turns at the rate its rigidbody moves; its torques and
+	/// steer angle drive the body in Physics.Step.</summary>
 	public class WheelCollider : Collider
 	{
 		public Vector3 center;
@@ -142,7 +147,7 @@ namespace UnityEngine
 	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
 	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
 
-	/// <summary>No dynamics: the body goes where it is moved, and by its velocity each fixed step unless kinematic.</summary>
+	/// <summary>The body goes where it is moved and, unless kinematic, by its velocity, gravity and wheels each fixed step.</summary>
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
@@ -257,9 +262,15 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			var bodies = Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null).ToList();
-			foreach (Rigidbody r in bodies)
-				if (!r.isKinematic && r.velocity != Vector3.zero) r.position += r.velocity * Time.fixedDeltaTime;
 			var all = All(AllLayers).ToList();
+			foreach (Rigidbody r in bodies)
+			{
+				if (r.isKinematic) continue;
+				if (r.useGravity) r.velocity += gravity * Time.fixedDeltaTime;
+				Drive(r, all.OfType<WheelCollider>().Where(w => w.attachedRigidbody == r && w.isGrounded).ToList());
+				if (r.velocity != Vector3.zero) r.position += r.velocity * Time.fixedDeltaTime;
+				if (r.useGravity) Rest(r, all.Where(c => c.attachedRigidbody == r && !c.isTrigger && !(c is WheelCollider)).ToList());
+			}
 			var now = new HashSet<KeyValuePair<Collider, Collider>>();
 			foreach (Rigidbody r in bodies)
 				foreach (Collider mine in all.Where(c => c.attachedRigidbody == r && !(c is WheelCollider)))
@@ -282,6 +293,46 @@ namespace UnityEngine
 			foreach (var gone in touching.Where(p => !now.Contains(p)).ToArray())
 				if (gone.Key && gone.Value) Tell(gone.Key, gone.Value, "OnTriggerExit");
 			touching = now;
+		}
+		/// <summary>Grounded wheels: motor torque speeds the body along the wheel's forward, brake torque slows it, and the steer
+		/// angle turns the body, and its velocity with it, at the rate a wheel that far from the centre turns it.</summary>
+		static void Drive(Rigidbody r, List<WheelCollider> wheels)
+		{
+			float turn = 0f;
+			foreach (WheelCollider w in wheels)
+			{
+				float speed = Vector3.Dot(r.velocity, w.transform.forward), arm = r.transform.InverseTransformPoint(w.transform.position).z;
+				float slower = Mathf.MoveTowards(speed, 0f, w.brakeTorque / w.radius / r.mass * Time.fixedDeltaTime);
+				r.velocity += w.transform.forward * (slower - speed + w.motorTorque / w.radius / r.mass * Time.fixedDeltaTime);
+				if (Mathf.Abs(arm) > 0.01f) turn += speed * Mathf.Sin(w.steerAngle * Mathf.Deg2Rad) / arm * Mathf.Rad2Deg / wheels.Count;
+			}
+			Quaternion yaw = Quaternion.AngleAxis(turn * Time.fixedDeltaTime, r.transform.up);
+			r.rotation = yaw * r.rotation;
+			r.velocity = yaw * r.velocity;
+		}
+		/// <summary>A body whose colliders reach the collider beneath it stops falling and stands on it, its up along the
+		/// ground's normal and its heading kept.</summary>
+		static void Rest(Rigidbody r, List<Collider> mine)
+		{
+			if (mine.Count == 0) return;
+			Bounds b = Around(mine);
+			var ray = new Ray(new Vector3(b.center.x, b.max.y, b.center.z), Vector3.down);
+			RaycastHit ground = RaycastAll(ray, b.size.y, AllLayers).FirstOrDefault(h => h.collider.attachedRigidbody != r);
+			if (ground.collider == null || ground.distance == 0f) return;
+			if (ground.normal != Vector3.zero)
+			{
+				Vector3 forward = r.transform.forward;
+				r.rotation = Quaternion.LookRotation(forward - ground.normal * Vector3.Dot(forward, ground.normal), ground.normal);
+				b = Around(mine);
+			}
+			r.position += Vector3.up * (ground.point.y - b.min.y - 0.001f);
+			if (r.velocity.y < 0f) r.velocity = new Vector3(r.velocity.x, 0f, r.velocity.z);
+		}
+		static Bounds Around(List<Collider> colliders)
+		{
+			Bounds b = colliders[0].bounds;
+			foreach (Collider c in colliders) b.Encapsulate(c.bounds);
+			return b;
 		}
 		static void Tell(Collider a, Collider b, string message)
 		{
