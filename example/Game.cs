@@ -144,6 +144,7 @@ public static class Game
         var rig = new GameObject("Camera Rig");
         rig.transform.position = new Vector3(0f, 30f, -size);
         rig.AddComponent<FollowCamera>();
+        rig.AddComponent<GameControl>();
         rig.AddComponent<MainCamera>();
         var cam = Child(rig.transform, "Main Camera", Vector3.zero);
         cam.tag = "MainCamera";
@@ -166,6 +167,7 @@ public static class Game
         var buttons = ui.AddComponent<MyBut>();
         buttons._parent = ui.transform;
         buttons._font = ui.AddComponent<UIFont>();
+        Child(ui.transform, "Fon", Vector3.zero).AddComponent<FonInput>().gameObject.layer = 5;
         for (int group = 1; group <= 2; group++)
         {
             var list = Child(ui.transform, "Player List " + group, new Vector3(group == 1 ? -400f : 400f, 300f, 0f));

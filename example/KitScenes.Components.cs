@@ -3,8 +3,8 @@ using UnityEngine;
 
 public static partial class KitScenes
 {
-    /// <summary>Adds to "Frozen": the faction colours, the player's tank parts, enemy radar sites on the terrain's
-    /// structures, an outpost and a hover tank, the camera, the render settings and the managers.</summary>
+    /// <summary>Adds to "Frozen": the faction colours, enemy radar sites on the terrain's structures, the camera, the render
+    /// settings and the managers; the player's tank parts, the outpost and the hover tank are built for their prefabs.</summary>
     static void Components()
     {
         GameObject.Find("Config").GetComponent<GameConfig>().factionColors = new[] { Colors(Color.grey), Colors(Color.blue), Colors(Color.red) };
@@ -17,14 +17,23 @@ public static partial class KitScenes
 
         var rig = new GameObject("Camera Rig");
         rig.AddComponent<FollowCamera>();
+        rig.AddComponent<GameControl>();
         rig.AddComponent<MainCamera>();
         var cam = Part(rig, "Main Camera", Vector3.zero);
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         cam.AddComponent<AudioListener>();
 
-        // The player's tank: painted and given its faction by the player's profile, with radar, shield, lights and mouse-turned turret
-        var player = GameObject.Find("Player");
+        // The terrain's radar sites are the enemy's
+        var site = (GameObject)Resources.Load("Radar Site");
+        site.AddComponent<Unit>().faction = 2;
+        site.AddComponent<RadarSite>().range = 60f;
+    }
+
+    /// <summary>The player's tank: painted and given its faction by the player's profile, with radar, shield, lights and
+    /// mouse-turned turret.</summary>
+    static void PlayerTank(GameObject player)
+    {
         player.AddComponent<Unit>().baseShields = 100;
         player.AddComponent<Profile>().playerProfile = true;
         player.AddComponent<SetTankProperties>();
@@ -43,15 +52,11 @@ public static partial class KitScenes
         turret.AddComponent<Light>();
         turret.AddComponent<TurretLight>();
         turret.AddComponent<MouseLook>().axes = MouseLook.RotationAxes.MouseX;
+    }
 
-        // The terrain's radar sites are the enemy's
-        var site = (GameObject)Resources.Load("Radar Site");
-        site.AddComponent<Unit>().faction = 2;
-        site.AddComponent<RadarSite>().range = 60f;
-
-        // An enemy outpost: one bunker of three, all of faction 2
-        var outpost = new GameObject("Outpost");
-        outpost.transform.position = new Vector3(-30f, 0f, 40f);
+    /// <summary>An enemy outpost: one bunker of three, all of faction 2.</summary>
+    static void Outpost(GameObject outpost)
+    {
         outpost.AddComponent<ActivateRandom>();
         outpost.AddComponent<SetChildrenFaction>().faction = 2;
         for (int i = 0; i < 3; i++)
@@ -61,10 +66,11 @@ public static partial class KitScenes
             bunker.AddComponent<MeshRenderer>();
             bunker.AddComponent<Unit>();
         }
+    }
 
-        // A parked enemy hover tank in faction 2's colours: no shields, dust by its speed
-        var hover = new GameObject("Hover Tank");
-        hover.transform.position = new Vector3(20f, 0f, 30f);
+    /// <summary>A parked enemy hover tank in faction 2's colours: no shields, dust by its speed.</summary>
+    static void Hover(GameObject hover)
+    {
         hover.AddComponent<Rigidbody>().isKinematic = true;
         hover.AddComponent<Unit>();
         hover.AddComponent<Profile>().profileNumber = 2;

@@ -5,21 +5,21 @@ public static partial class KitScenes
 {
     static int missionViews = 800;
 
-    /// <summary>Adds to "Frozen": the mission manager (destroy the enemy tanks), the player's stats, body and gun, two respawn
-    /// points to claim and two enemy AI tanks.</summary>
+    /// <summary>Adds to "Frozen": the mission manager (destroy the enemy tanks); the terrain places the respawn points to claim and
+    /// the enemy AI tanks.</summary>
     static void Missions()
     {
         Manager(Objective(ProceduralMission.Type.Destroy, "Enemy Tank", "Destroy the enemy tanks", 2));
-        var player = GameObject.Find("Player");
+    }
+
+    /// <summary>The player's stats, body and gun.</summary>
+    static void PlayerGun(GameObject player)
+    {
         player.AddComponent<TrackPlayerStats>();
         var body = player.AddComponent<BoxCollider>();
         body.center = Vector3.up;
         body.size = new Vector3(3f, 2f, 5f);
         Gun(player, 2.6f);
-        Point("Respawn Point 1", new Vector3(0f, 0f, 15f));
-        Point("Respawn Point 2", new Vector3(15f, 0f, -20f));
-        Tank(Piece(null, "Enemy Tank", new Vector3(10f, 0f, 30f)), 2).AddComponent<AIVehicleController>();
-        Tank(Piece(null, "Enemy Tank", new Vector3(-20f, 0f, 35f)), 2).AddComponent<AIVehicleController>();
     }
 
     /// <summary>"Tutorial": the player's tank spawned at a respawn point, steps that tell what to do, the keys sign, and an
@@ -47,8 +47,8 @@ public static partial class KitScenes
 
         Manager(Objective(ProceduralMission.Type.Capture, "Respawn Point", "Claim the respawn points", 2),
             Objective(ProceduralMission.Type.Destroy, "Enemy Tank", "Destroy the base's guard", 1));
-        var first = Point("Respawn Point 1", Vector3.zero);
-        Point("Respawn Point 2", new Vector3(0f, 0f, 50f));
+        var first = Point(Piece(null, "Respawn Point 1", Vector3.zero));
+        Point(Piece(null, "Respawn Point 2", new Vector3(0f, 0f, 50f)));
         var respawn = Piece(null, "Player", new Vector3(0f, 0f, -5f)).AddComponent<RespawnUnit>();
         respawn.useTerrain = false;
         respawn.prefab = Engine.Prefab("Tutorial Tank", go =>
@@ -99,9 +99,8 @@ public static partial class KitScenes
 
     /// <summary>A respawn point: a unit of no faction until a unit stands in its ring for 5 s and claims it; it heals the units
     /// of its side standing in it.</summary>
-    static GameObject Point(string name, Vector3 at)
+    static GameObject Point(GameObject go)
     {
-        var go = Piece(null, name, at);
         go.AddComponent<PhotonView>().viewID = ++missionViews;
         go.AddComponent<Unit>().faction = -1;
         var ring = go.AddComponent<SphereCollider>();

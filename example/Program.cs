@@ -66,6 +66,15 @@ public static class Program
                 Input.Release(key);
                 Engine.Run(0f);
                 break;
+            case "mouse":
+                var to = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0f);
+                Input.SetAxis("Mouse X", (to.x - Input.mousePosition.x) * 0.1f);
+                Input.SetAxis("Mouse Y", (to.y - Input.mousePosition.y) * 0.1f);
+                Input.mousePosition = to;
+                Engine.Run(0f);
+                Input.SetAxis("Mouse X", 0f);
+                Input.SetAxis("Mouse Y", 0f);
+                break;
             case "load":
                 int level;
                 if (int.TryParse(w[1], out level)) Application.LoadLevel(level);
@@ -132,7 +141,9 @@ public static class Program
                 MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
                 if (m == null) continue;
-                object[] values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+                object[] values = m.GetParameters().Select((p, i) => p.ParameterType == typeof(Vector2)
+                    ? new Vector2(float.Parse(args[i].Split(',')[0]), float.Parse(args[i].Split(',')[1]))
+                    : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
                 object result = m.Invoke(mb, values);
                 if (result is System.Collections.IEnumerator) mb.StartCoroutine((System.Collections.IEnumerator)result);
                 return;

@@ -122,12 +122,12 @@ public class ProceduralTerrain : MonoBehaviour
 			{
 				--mInitializing;
 				mStage = 3;
+				foreach (Transform child in mTerrainGO.transform) child.gameObject.SetActive(true);
 			}
 		}
 		else if (mStage == 3 && mInitializing == 0)
 		{
 			mStage = 0;
-			foreach (Transform child in mTerrainGO.transform) child.gameObject.SetActive(true);
 		}
 
 		if (mStage == 0 && mTerrain != null && mResetNeighbours)

@@ -6,14 +6,15 @@ using Xunit;
 
 public class KitComponentTests
 {
-	/// <summary>From the start: signs in, loads "Frozen" and runs until the terrain's radar sites are up.</summary>
+	/// <summary>From the start: signs in, loads "Frozen" and runs until the terrain's radar sites are up and the player's tank
+	/// has spawned.</summary>
 	static GameObject Frozen()
 	{
 		Client.SignIn();
 		// StaticInitializer remembers what it spawned for the life of the program; each test is a new program
 		((List<string>)typeof(StaticInitializer).GetField("mInitialized", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		Application.LoadLevel("Frozen");
-		Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType(typeof(RadarSite)).Length > 0, 15f));
+		Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType(typeof(RadarSite)).Length > 0 && GameObject.Find("Player").GetComponent<Unit>(), 15f));
 		Engine.Run(0.05f);
 		return GameObject.Find("Player");
 	}
@@ -41,6 +42,31 @@ public class KitComponentTests
 		Engine.Run(0.05f);
 		Assert.True(lone == null);
 		Assert.True(Client.Logged("Expected to find a Unit"));
+		TilesMade();
+	}
+
+	[Fact]
+	public void FrozenUnitsStandOnTheTerrainFightRespawnAndTheMissionsKillsReachTheProfile()
+	{
+		GameObject player = Frozen();
+		Unit me = player.GetComponent<Unit>();
+		Unit point = Unit.list.Where(u => u.name == "Respawn Point").OrderBy(u => Vector3.Distance(u.transform.position, player.transform.position)).First();
+		Assert.True(Engine.RunUntil(() => point.faction == me.faction, 7f), "claimed");
+		foreach (Unit u in Unit.list.Where(u => u.name == "Enemy Tank" || u.name == "Respawn Point" || u == me))
+			Assert.InRange(u.transform.position.y - TerrainTools.SampleHeight(u.transform.position), -1f, 1f);
+
+		// Beside an enemy tank both guns fire
+		Unit enemy = Unit.list.Where(u => u.name == "Enemy Tank").OrderBy(u => Vector3.Distance(u.transform.position, player.transform.position)).First();
+		Vector3 near = enemy.transform.position - new Vector3(25f, 0f, 0f);
+		near.y = TerrainTools.SampleHeight(near) + 1f;
+		player.transform.position = near;
+		Assert.True(Engine.RunUntil(() => enemy.currentHealth < enemy.baseHealth && me.currentHealth < me.baseHealth, 10f), "both fire");
+
+		// Two kills win the mission, which saves them in the player's profile; destroyed, the player comes back at its point
+		foreach (Unit tank in Unit.list.Where(u => u.name == "Enemy Tank").Take(2).ToArray()) tank.ApplyDamage(me, 1e5f, Ammunition.DamageType.Explosive);
+		Assert.True(Engine.RunUntil(() => PlayerPrefs.GetInt("Profile0Kills") == 2, 3f));
+		me.ApplyDamage(Unit.list.First(u => u.faction == 2), 1e5f, Ammunition.DamageType.Explosive);
+		Assert.True(Engine.RunUntil(() => Unit.list.Any(u => u.name == "Player" && Vector3.Distance(u.transform.position, point.transform.position) < 4f), 6f), "respawned");
 		TilesMade();
 	}
 

@@ -7,11 +7,13 @@ using Xunit;
 
 public class TerrainTests
 {
-	/// <summary>Loads the kit scene "Frozen" and runs until the tiles around the player are made.</summary>
+	/// <summary>Loads the kit scene "Frozen" and runs until the tiles around the player are made; the terrain alone: no tank
+	/// spawns, so the respawner at the origin is the player.</summary>
 	static Transform Frozen()
 	{
 		Engine.Reset();
 		Engine.Loading(KitScenes.Frozen);
+		GameObject.Find("Player").GetComponent<RespawnUnit>().prefab = null;
 		Assert.True(Engine.RunUntil(() => ProceduralTerrain.finishedInitializing && Made().Length == 5, 10f));
 		Engine.Run(0.5f);
 		return GameObject.Find("Player").transform;
@@ -19,8 +21,8 @@ public class TerrainTests
 
 	static ProceduralTerrain[] Made() { return ProceduralTerrain.list.Where(t => t.terrain != null).ToArray(); }
 	static ProceduralTerrain First { get { return GameObject.Find("Procedural Terrain").GetComponent<ProceduralTerrain>(); } }
-	static Transform[] Structures(ProceduralTerrain t) { return t.terrain.transform.Cast<Transform>().ToArray(); }
-	static float Reach(Transform s) { return s.name == "Depot" ? 8f : 14f; }
+	static Transform[] Structures(ProceduralTerrain t) { return t.terrain.transform.Cast<Transform>().Where(s => s.name != "Enemy Tank").ToArray(); }
+	static float Reach(Transform s) { return s.name == "Depot" ? 8f : s.name == "Outpost" ? 20f : s.name == "Respawn Point" ? 10f : s.name == "Hover Tank" ? 5f : 14f; }
 
 	[Fact]
 	public void TilesAppearAroundThePlayerWithNoiseHeightsSplatsAndStructuresThenGoAway()
@@ -32,7 +34,7 @@ public class TerrainTests
 		foreach (ProceduralTerrain t in Made())
 		{
 			Transform[] s = Structures(t);
-			Assert.Equal(5, s.Length);
+			Assert.Equal(5, s.Count(a => a.name == "Radar Site" || a.name == "Depot"));
 			for (int z = 0; z < 257; z += 8)
 				for (int x = 0; x < 257; x += 8)
 					if (s.All(e => Vector2.Distance(new Vector2(e.position.x, e.position.z), new Vector2(t.min.x + x, t.min.z + z)) > Reach(e)))
@@ -64,12 +66,7 @@ public class TerrainTests
 		Assert.Equal(hit.point.y, TerrainTools.SampleHeight(p), 0.01);
 		Assert.Equal(7f, TerrainTools.SampleHeight(new Vector3(5000f, 7f, 5000f)));
 
-		// W drives the player; past 320 the first tile is switched off, past 430 recycled
-		float z0 = player.position.z;
-		Input.Press(KeyCode.W);
-		Engine.Run(0.5f);
-		Input.Release(KeyCode.W);
-		Assert.True(player.position.z > z0 + 0.4f);
+		// Past 320 the first tile is switched off, past 430 recycled
 		GameObject ground = first.terrain.gameObject;
 		player.position = new Vector3(300f, 0f, 0f);
 		Engine.Run(0.7f);
@@ -87,7 +84,7 @@ public class TerrainTests
 	public void ActivateOnPlayerProximityTurnsOnWithinItsDistanceAndOffBeyond110Percent()
 	{
 		Transform player = Frozen();
-		foreach (Transform s in Made().SelectMany(Structures))
+		foreach (Transform s in Made().SelectMany(Structures).Where(s => s.GetComponent<ActivateOnPlayerProximity>()))
 		{
 			float d = Vector3.Distance(s.position, player.position);
 			if (d < 150f || d > 165f) Assert.Equal(d < 150f, s.gameObject.activeSelf);

@@ -41,7 +41,8 @@ public static class PhotonNetwork
 			if (room != null) Send(new Hashtable { { "op", "name" }, { "name", value } });
 		}
 	}
-	public static bool isMasterClient { get { return room == null ? !connected : masterClient == player; } }
+	/// <summary>Out of a room (offline, or in the lobby while a kit scene plays) this client plays alone and is its own master.</summary>
+	public static bool isMasterClient { get { return room == null || masterClient == player; } }
 	public static Room room { get; private set; }
 	public static bool connected { get; private set; }
 	public static PeerState connectionStateDetailed { get; private set; }

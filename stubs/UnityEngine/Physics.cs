@@ -13,12 +13,13 @@ namespace UnityEngine
 		public Rigidbody attachedRigidbody { get { for (Transform t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody>(); if (r != null) return r; } return null; } }
 		public Collider collider { get { return this; } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		/// <summary>Distance along the ray to where it enters, or -1.</summary>
+		/// <summary>Distance along the ray to where it enters, or -1; as in the engine, a ray that starts inside misses.</summary>
 		internal virtual float Cast(Ray ray, out Vector3 normal)
 		{
 			Bounds b = bounds;
 			float tmin = 0f, tmax = float.MaxValue;
 			normal = Vector3.zero;
+			if (b.Contains(ray.origin)) return -1f;
 			for (int i = 0; i < 3; i++)
 			{
 				if (Mathf.Abs(ray.direction[i]) < 1e-8f) { if (ray.origin[i] < b.min[i] || ray.origin[i] > b.max[i]) return -1f; continue; }
@@ -61,7 +62,7 @@ namespace UnityEngine
 			normal = Vector3.zero;
 			if (d < 0f) return -1f;
 			float t = -b - Mathf.Sqrt(d);
-			if (t < 0f) t = q <= 0f ? 0f : -1f;
+			if (t < 0f) t = -1f;
 			if (t >= 0f) normal = (ray.GetPoint(t) - c).normalized;
 			return t;
 		}
