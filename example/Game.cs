@@ -163,7 +163,10 @@ public static class Game
         var ui = new GameObject("UI Root") { layer = 5 };
         var uiCamera = Child(ui.transform, "UI Camera", Vector3.zero);
         uiCamera.layer = 5;
-        uiCamera.AddComponent<Camera>().cullingMask = 1 << 5;
+        var pixels = uiCamera.AddComponent<Camera>();
+        pixels.cullingMask = 1 << 5;
+        pixels.orthographic = true;
+        pixels.orthographicSize = Screen.height * 0.5f;
         var buttons = ui.AddComponent<MyBut>();
         buttons._parent = ui.transform;
         buttons._font = ui.AddComponent<UIFont>();

@@ -346,7 +346,7 @@ public class TurningTurret : MonoBehaviour
 					
 					// Do the enemy check
 					Unit unit = ToolsUI.GetLikelyRoot(hit.transform).GetComponent<Unit>();
-					mWillFireOnEnemy = (unit != null && mUnit != null && mUnit.faction != unit.faction);
+					mWillFireOnEnemy = (unit != null && mUnit != null && (mUnit.faction != unit.faction || unit.faction == 3 && unit != mUnit));
 				}
 				else
 				{
@@ -393,7 +393,7 @@ public class TurningTurret : MonoBehaviour
 					
 					// Do the enemy check
 					Unit unit = ToolsUI.GetLikelyRoot(hit.transform).GetComponent<Unit>();
-					mWillFireOnEnemy = (unit != null && mUnit != null && mUnit.faction != unit.faction);
+					mWillFireOnEnemy = (unit != null && mUnit != null && (mUnit.faction != unit.faction || unit.faction == 3 && unit != mUnit));
 				}
 				else
 				{

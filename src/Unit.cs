@@ -483,7 +483,7 @@ public class Unit : Photon.MonoBehaviour
 		
 		foreach (Unit unit in list)
 		{
-			if (unit.faction != faction && unit.faction >= 0 && unit.baseHealth > 0)
+			if ((unit.faction != faction || faction == 3 && unit.top != top) && unit.faction >= 0 && unit.baseHealth > 0)
 			{
 				Vector3 diff = unit.top - top;
 				float dist = diff.magnitude;

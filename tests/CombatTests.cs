@@ -61,6 +61,39 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void InAFreeForAllTheTurretsFireOnEveryOtherTank()
+	{
+		int view;
+		Client.SignIn();
+		Assert.True(Client.Until(() => PhotonNetwork.connected));
+		core.photon.CreateRoom("7", 4, 1, "Океан", 1, 5);
+		Assert.True(Client.Until(() => core.photon.Player != null));
+		using (PhotonPeer peer = Join(1, Mine.transform.position + Mine.transform.forward * 25f, out view))
+		{
+			Unit mine = Mine, theirs = Theirs(view);
+			Assert.Equal(new[] { 3, 3 }, new[] { mine.faction, theirs.faction });
+			Assert.True(Engine.RunUntil(() => peer.Got("rpc", m => (string)m["m"] == "NetDamage" && (int)m["view"] == view), 8f), "hit");
+			Assert.True(Client.Until(() => mine.currentShields < mine.baseShields), "their tank's copy fires back");
+		}
+	}
+
+	[Fact]
+	public void AnotherTanksNamePlateFollowsItOnTheScreen()
+	{
+		int view;
+		TeamBattle();
+		using (PhotonPeer peer = Join(2, Mine.transform.position + Mine.transform.forward * 30f, out view))
+		{
+			Unit theirs = Theirs(view);
+			Transform plate = Object.FindObjectsOfType(typeof(UIFollowTarget)).Cast<UIFollowTarget>().First(f => f.target == theirs.transform).transform;
+			Engine.Run(0.1f);
+			Vector3 before = plate.position;
+			peer.Move(view, theirs.transform.position + Mine.transform.right * 10f);
+			Assert.True(Client.Until(() => plate.position.x - before.x > 50f));
+		}
+	}
+
+	[Fact]
 	public void AKilledTankExplodesRespawnsAndTheScoreboardCounts()
 	{
 		int view;
