@@ -11,8 +11,10 @@ public class KitComponentTests
 	static GameObject Frozen()
 	{
 		Client.SignIn();
-		// StaticInitializer remembers what it spawned for the life of the program; each test is a new program
+		// StaticInitializer remembers what it spawned, and ProceduralTerrain the placeables' prefabs, for the life of the program;
+		// each test is a new program
 		((List<string>)typeof(StaticInitializer).GetField("mInitialized", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		typeof(ProceduralTerrain).GetField("mPlaceables", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Application.LoadLevel("Frozen");
 		Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType(typeof(RadarSite)).Length > 0 && GameObject.Find("Player").GetComponent<Unit>(), 15f));
 		Engine.Run(0.05f);
