@@ -119,13 +119,7 @@ public class BattleTests
 
 		// A touch drag on the background turns the camera: GameControl hands it on
 		float turn = camera.eulerAngles.y;
-		GameObject fon = GameObject.Find("Fon");
-		Input.mousePosition = new Vector3(300f, 200f, 0f);
-		fon.SendMessage("OnPress", true);
-		Engine.Run(0.05f);
-		Input.mousePosition = new Vector3(400f, 200f, 0f);
-		Engine.Run(0.3f);
-		fon.SendMessage("OnPress", false);
+		Client.Drag(0.3f).SendMessage("OnPress", false);
 		Input.mousePosition = Vector3.zero;
 		Assert.InRange(Mathf.DeltaAngle(turn, camera.eulerAngles.y), 5f, 60f);
 

@@ -75,6 +75,19 @@ public static class Client
 		return ngui.gui.errorPanel.Error;
 	}
 
+	/// <summary>A touch on the background ("Fon") at (300, 200) that drags 100 pixels right and is held for the seconds given;
+	/// the caller releases it.</summary>
+	public static GameObject Drag(float seconds)
+	{
+		GameObject fon = GameObject.Find("Fon");
+		Input.mousePosition = new Vector3(300f, 200f, 0f);
+		fon.SendMessage("OnPress", true);
+		Engine.Run(0.05f);
+		Input.mousePosition = new Vector3(400f, 200f, 0f);
+		Engine.Run(seconds);
+		return fon;
+	}
+
 	/// <summary>After a purchase or upgrade: runs until its refresh of the player, garage and shop is over.</summary>
 	public static void Refreshed()
 	{

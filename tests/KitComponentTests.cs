@@ -216,12 +216,7 @@ public class KitComponentTests
 		Assert.InRange(Vector3.Distance(MainCamera.main.transform.position, player.transform.position + Vector3.up * 3f), 0f, 25f);
 
 		// A touch drag on the background
-		GameObject fon = GameObject.Find("Fon");
-		Input.mousePosition = new Vector3(300f, 200f, 0f);
-		fon.SendMessage("OnPress", true);
-		Engine.Run(0.05f);
-		Input.mousePosition = new Vector3(400f, 200f, 0f);
-		Engine.Run(0.05f);
+		GameObject fon = Client.Drag(0.05f);
 		Assert.InRange(FonInput.fonInput.x, 0.2f, 0.5f);
 		Assert.Equal(0f, FonInput.fonInput.y);
 		fon.SendMessage("OnPress", false);
