@@ -299,6 +299,7 @@ namespace UnityEngine
 		/// angle turns the body, and its velocity with it, at the rate a wheel that far from the centre turns it.</summary>
 		static void Drive(Rigidbody r, List<WheelCollider> wheels)
 		{
+			if (wheels.Count == 0) return;
 			float turn = 0f;
 			foreach (WheelCollider w in wheels)
 			{
