@@ -14,7 +14,7 @@ public static partial class KitScenes
         config.AddComponent<GameConfig>();
         config.AddComponent<WorkerThread>();
         config.AddComponent<PlayerProximityManager>();
-        new GameObject("Procedural Terrain").AddComponent<ProceduralTerrain>();
+        new GameObject("Procedural Terrain") { layer = 8 }.AddComponent<ProceduralTerrain>();
         new GameObject("Player").AddComponent<RespawnUnit>().prefab = Engine.Prefab("Frozen Tank", delegate(GameObject player)
         {
             player.AddComponent<Rigidbody>().mass = 2000f;

@@ -81,6 +81,34 @@ public class TerrainTests
 	}
 
 	[Fact]
+	public void TheTerrainHidesAnEnemyBehindARidgeFromTheVisibilityCheckButNotOneInClearSight()
+	{
+		Frozen();
+		Assert.All(Made(), t => Assert.Equal(8, t.terrain.gameObject.layer));
+		Unit enemy = Unit.list.First(u => u.name == "Enemy Tank");
+		Vector3 top = enemy.top;
+		ProceduralTerrain tile = TerrainTools.GetTerrainUnder(top);
+		// the tank is the eyes' only enemy
+		foreach (Unit u in Unit.list) if (u != enemy) u.faction = Unit.Faction.Player;
+
+		// Eyes 1.5 m over the tank's tile around it; rise: how far the ground stands above an eye's line to it
+		Func<Vector3, float> rise = e => Enumerable.Range(1, 49).Max(i =>
+		{
+			Vector3 p = Vector3.Lerp(e, top, i / 50f);
+			return tile.SampleHeight(p.x, p.z) - p.y;
+		});
+		var eyes = from a in Enumerable.Range(0, 72) from d in new[] { 30f, 60f, 90f, 120f }
+			let g = top + Quaternion.Euler(0f, a * 5f, 0f) * new Vector3(0f, 0f, d)
+			where tile.Contains(g.x, g.z)
+			select new Vector3(g.x, tile.SampleHeight(g.x, g.z) + 1.5f, g.z);
+		Func<Vector3, bool, Unit> find = (e, check) => Unit.FindClosestEnemy(e, Vector3.Distance(e, top) + 1f, Unit.Faction.Player, check);
+		Vector3 hidden = eyes.First(e => rise(e) > 0.5f), seen = eyes.First(e => rise(e) < -0.5f);
+		Assert.Same(enemy, find(hidden, false));
+		Assert.Null(find(hidden, true));
+		Assert.Same(enemy, find(seen, true));
+	}
+
+	[Fact]
 	public void ActivateOnPlayerProximityTurnsOnWithinItsDistanceAndOffBeyond110Percent()
 	{
 		Transform player = Frozen();
