@@ -124,7 +124,7 @@ public class AIVehicleController : MonoBehaviour
 				if (forward < 0f) acceleration = -acceleration;
 
 				// Reversed movements must invert steering
-				if (acceleration < 0f) steering = 1f - steering;
+				if (acceleration < 0f) steering = -steering;
 
 				// Out of range? Forget about the enemy.
 				if (distance > mTurret.rangeOfFire * mAgroMult)

@@ -33,6 +33,7 @@
 		private float mCurrentZoom;
 		private float currentDistance;
 		private bool pause;
+		private bool mEscape;
 		/// <summary>
 		/// Target transform.
 		/// </summary>
@@ -51,18 +52,23 @@
 			mCurrentZoom = defaultZoom;
 		}
 
+		// A key press lasts one frame, which may hold no physics step or several: Update keeps it for the next step.
+		void Update () { if (Input.GetKeyDown(KeyCode.Escape)) mEscape = true; }
+
 		/// <summary>
 		/// Consume the zoom commands and update the distance and angles for a new position.
 		/// </summary>
 
 		void FixedUpdate ()
 		{
+			bool escape = mEscape;
+			mEscape = false;
 			// The camera moves only while a target exists and cameraPosition is 0.
 			if (mTarget != null && cameraPosition == 0) {
 				// Without ngui.gui, Escape toggles pause; otherwise pause simply mirrors
 				// buttonPanel.Visible.
 				if(ngui.gui == null) {
-					if(Input.GetKeyDown(KeyCode.Escape)) {
+					if(escape) {
 						pause = !pause;
 					}
 				} else {

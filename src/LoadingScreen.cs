@@ -63,7 +63,7 @@ public class LoadingScreen : MonoBehaviour
 			// Aspects are height over width. A 1920×1080 screen (0.5625) with a square background
 			// fits to height, giving 1080 wide, centred at x = 420.
 			float aspect = (float)Screen.height / Screen.width;
-			float bkAspect = (float)background.height / background.width;
+			float bkAspect = (background != null) ? (float)background.height / background.width : aspect;
 
 			// Background
 			if (aspect > bkAspect)

@@ -37,8 +37,8 @@ public class MainCamera : MonoBehaviour
 
 		if (pt.x < 0f || pt.x > 1f || pt.y < 0f || pt.y > 1f)
 			return false;
-		// Viewport z is the distance in world units in front of the camera.
-		if (pt.z < 0f || pt.z > (mCam.farClipPlane - mCam.nearClipPlane))
+		// Viewport z is the distance in world units in front of the camera, kept between the clip planes.
+		if (pt.z < mCam.nearClipPlane || pt.z > mCam.farClipPlane)
 			return false;
 
 		return true;

@@ -86,12 +86,14 @@ public string finalMessage { get { return mFinalMessage; } }
 
 	static public void Win ()
 	{
-		// Without an enabled instance this does nothing. It sets the over flag directly, so the
-		// Update pass that notifies status callbacks and picks a final message does not run.
-		if (mInstance != null)
+		// Without an enabled instance, or once the mission is over, this does nothing. It ends the
+		// mission at once, notifying the status callbacks and picking a final message as the Update pass does.
+		if (mInstance != null && !mMissionIsOver)
 		{
 			mInstance.mSuccess = true;
 			mMissionIsOver = true;
+			foreach (MissionStatusCallback o in mCallbacks) o(true);
+			mInstance.mFinalMessage = mInstance.successMessages[Mathf.RoundToInt(Random.value * (mInstance.successMessages.Length - 1))];
 		}
 	}
 

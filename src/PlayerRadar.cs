@@ -33,6 +33,7 @@ public class PlayerRadar : Photon.MonoBehaviour
 		{
 			mUnit = ToolsUI.GetUnit(transform);
 			if (mUnit != null) mUnitGO = mUnit.gameObject;
+			if (mUnit != null) mVehicle = mUnit.GetComponent<Vehicle>();
 		}
 
 		if (background != null && blip != null)

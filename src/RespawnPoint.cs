@@ -86,6 +86,8 @@ public class RespawnPoint : MonoBehaviour
 				}
 			}
 		}
+		// A tracked unit that died inside the trigger never exits it: nothing heals, so no particles.
+		else foreach(ParticleEmitter em in mEmitters) em.emit = false;
 	}
 	
 	void OnTriggerEnter(Collider col)

@@ -58,6 +58,6 @@ public class SceneRenderSettings : MonoBehaviour
 		RenderSettings.fogColor = mFogColor;
 		RenderSettings.fog = mFog;
 
-		mInstance = null;
+		if (mInstance == this) mInstance = null;
 	}
 }

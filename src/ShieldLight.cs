@@ -18,7 +18,7 @@ public class ShieldLight : MonoBehaviour
 
 	void Update ()
 	{
-		// Maps shieldsPercent 0..1 onto the intensity range. With the defaults, 0.5 gives 1.125.
-		mLight.intensity = Mathf.Lerp(minimumIntensity, maximumIntensity, mUnit.shieldsPercent);
+		// Maps shieldsPercent 0..1 onto the intensity range. With the defaults, 0.5 gives 1.125; without a unit, no shields.
+		mLight.intensity = Mathf.Lerp(minimumIntensity, maximumIntensity, mUnit != null ? mUnit.shieldsPercent : 0f);
 	}
 }

@@ -17,8 +17,8 @@ public class Sound : MonoBehaviour
 		{
 			// The AudioSource is created once and reused on later calls.
 			if (mSource == null) mSource = gameObject.AddComponent<AudioSource>();
-			mSource.minDistance = 20f;
-			mSource.maxDistance = 80f;
+			mSource.minDistance = minRange;
+			mSource.maxDistance = maxRange;
 			mSource.clip = clip;
 			mSource.Play();
 			return true;

@@ -93,7 +93,7 @@ public class TurningTurret : MonoBehaviour
 			// Figure out the direction from the gun barrel to the target
 			Vector3 dir;
 			if(gunBarrel2 == null)
-				dir = mTargetPos - gunBarrel.transform.position;
+				dir = mTargetPos - (gunBarrel != null ? gunBarrel : transform).position;
 			else
 				dir = mTargetPos - Vector3.Lerp(gunBarrel.transform.position, gunBarrel2.transform.position, 0.5f);
 			float mag = dir.magnitude;
@@ -297,7 +297,7 @@ public class TurningTurret : MonoBehaviour
 
 			if (delta < 0.05f)
 			{
-				delta /= 0.1f;
+				delta /= 0.05f;
 			}
 			else
 			{
@@ -498,7 +498,7 @@ public class TurningTurret : MonoBehaviour
 
 		// We're still going to need to find the impact point, either for effects, or for damage, or just for defining where the bullet path should end.
 		RaycastHit hit;
-		Vector3	rotation	= gunBarrel.rotation * Vector3.forward;
+		Vector3	rotation	= (gunBarrel != null ? gunBarrel : transform).rotation * Vector3.forward;
 		Vector3 t;
 
 		if (Physics.Raycast(firingPoint.position, rotation, out hit, rangeOfFire))

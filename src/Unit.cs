@@ -207,7 +207,7 @@ public class Unit : Photon.MonoBehaviour
 		Debug.Log(_baseHealth);
 		baseHealth = int.Parse(_baseHealth);
 		baseShields = int.Parse(_baseShields);
-		gameObject.GetComponent<UnrialTankMovement>().maxSpeed = (10 * int.Parse(_speed))/1000;
+		gameObject.GetComponent<UnrialTankMovement>().maxSpeed = (10 * int.Parse(_speed))/1000f;
 		gameObject.GetComponentInChildren<Ammunition>().maxDamage = int.Parse(_max);
 		gameObject.GetComponentInChildren<Ammunition>().minDamage = int.Parse(_min);
 		gameObject.GetComponentInChildren<Ammunition>().rechargeTime = float.Parse(_reload);

@@ -110,6 +110,8 @@ public class UnitHUD : Photon.MonoBehaviour
 		}
 	}
 
+	void OnEnable () { if (mUnit != null) OnHUD(); }
+
 	void OnDisable ()
 	{
 		if (photonView.isMine)

@@ -278,7 +278,7 @@ public class Vehicle : MonoBehaviour
                 motorCount++;
             }
             // Repeat keeps the visual spin angle within [0, 360).
-            wheel.rotation = Mathf.Repeat(wheel.rotation + (deltaTime * (col).rpm * 60f), 360f);
+            wheel.rotation = Mathf.Repeat(wheel.rotation + (deltaTime * (col).rpm * 6f), 360f);
             wheel.transform.localRotation = Quaternion.Euler(wheel.rotation, col.steerAngle, 0f);
             Vector3 v = wheel.startPos;
             v.y -= col.radius * 0.5f;

@@ -312,31 +312,33 @@ public class network_actions : MonoBehaviour
 	private IEnumerator GetTopScores ()
 	{
 		WWW www = core.network.New(parameters.ACT_GET_TOP_SCORES, null);
-		StartCoroutine (core.network.Get (www));
+		yield return StartCoroutine (core.network.Get (www));
 		core.network.users.Clean (true, false);
+		AddNewUsers (core.network.Data (www), false, true, false);
 		yield break;
 	}
 	
 	private IEnumerator GetTournamentScores ()
 	{
 		WWW www = core.network.New(parameters.ACT_GET_TOURNAMENT_SCORES, null);
-		StartCoroutine (core.network.Get (www));
+		yield return StartCoroutine (core.network.Get (www));
 		core.network.users.Clean (false, true);
+		AddNewUsers (core.network.Data (www), false, false, true);
 		
 		bool find = false;
 		foreach (NetworkUser user in core.network.users.users_tournament)
 			if (user.uid == parameters.api_uid)
 				find = true;
 		if (!find)
-			StartCoroutine ("GetUserTournamentScores()");
+			StartCoroutine ("GetUserTournamentScores");
 		
 		yield break;
 	}
 	
-	private void GetUserTournamentScores ()
+	private IEnumerator GetUserTournamentScores ()
 	{
 		WWW www = core.network.New(parameters.ACT_GET_USERS_TOURNAMENT_SCORES, null);
-		StartCoroutine (core.network.Get (www));
+		yield return StartCoroutine (core.network.Get (www));
 		Hashtable result = (Hashtable)core.network.Data (www);
 			if (result != null)
 				core.network.users.AddNewUser ((string)result["uid"], (string)result["score"], (string)result["kill"], (string)result["death"], 0, false, false, true);

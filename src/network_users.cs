@@ -75,7 +75,7 @@ public class network_users : MonoBehaviour
 
     int GetLeavel(int kill)
     {
-        int leavel = 0;
+        int leavel = 18;
         if (kill < 300000)
         {
             leavel = 18;

@@ -68,7 +68,7 @@ public class options : MonoBehaviour
 
     public void OnChangeMusic(float value)
     {
-        ngui.gui.optionsPanel.VolumeMusic = musicVolume;
+        ngui.gui.optionsPanel.VolumeMusic = value;
         musicVolume = value;
         Apply();
     }
@@ -77,7 +77,7 @@ public class options : MonoBehaviour
     {
         if (ngui.gui.optionsPanel.Visible)
         {
-            ngui.gui.optionsPanel.Quality = graphicsQuality;
+            ngui.gui.optionsPanel.Quality = value;
         }
     }
 

@@ -74,6 +74,7 @@ public class photon : Photon.MonoBehaviour
 					print(cnGr1+"/"+cnGr2);
 					myGroup = 2;					
 				}
+				else myGroup = 1;
 				
 				photonView.RPC("UpdatePlayerList", PhotonTargets.All, PhotonNetwork.player, 0 , 0, myGroup);
 			}
@@ -288,7 +289,7 @@ public class photon : Photon.MonoBehaviour
 	
 	void Update()
 	{		
-		if(Input.GetKeyDown(KeyCode.Escape) && isPaused && isQuit)
+		if(Input.GetKeyDown(KeyCode.Escape) && isPaused && isQuit && PhotonNetwork.room == null)
 		{
 			Application.Quit();
 			isQuit = false;

@@ -39,7 +39,7 @@ public class BattleTests
 		Assert.Equal(1030, mine.baseHealth);
 		Assert.Equal(103, mine.baseShields);
 		Assert.Equal(new[] { "1030", "103" }, new[] { ngui.gui.gamePanel.HP, ngui.gui.gamePanel.Guard });
-		Assert.Equal(10f, mine.GetComponent<UnrialTankMovement>().maxSpeed);
+		Assert.Equal(10.3f, mine.GetComponent<UnrialTankMovement>().maxSpeed);
 		Ammunition ammo = mine.GetComponentInChildren<Ammunition>();
 		Assert.Equal(new[] { 154f, 103f, 1.94f }, new[] { ammo.maxDamage, ammo.minDamage, ammo.rechargeTime });
 
@@ -127,6 +127,7 @@ public class BattleTests
 		Assert.True(ngui.gui.buttonPanel.Visible);
 		Assert.False(ngui.gui.gamePanel.Visible);
 		Press(KeyCode.Escape);
+		Assert.False(Client.Logged("Application.Quit"));
 		Assert.False(ngui.gui.buttonPanel.Visible);
 		Assert.True(ngui.gui.gamePanel.Visible);
 	}
@@ -206,7 +207,7 @@ public class BattleTests
 			Press(KeyCode.Alpha3);
 			Assert.True(Client.Until(() => mine.GetComponentInChildren<TurningTurret>().useDamage == 100f));
 			Press(KeyCode.Alpha4);
-			Assert.True(Client.Until(() => mine.GetComponent<UnrialTankMovement>().maxSpeed == 15f));
+			Assert.True(Client.Until(() => Mathf.Abs(mine.GetComponent<UnrialTankMovement>().maxSpeed - 15.3f) < 0.01f));
 			Assert.Equal(new[] { "0", "0", "0" }, new[] { ngui.gui.rashod.Guard, ngui.gui.rashod.Expl, ngui.gui.rashod.Speed });
 		}
 

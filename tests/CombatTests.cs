@@ -316,4 +316,25 @@ public class CombatTests
 		Assert.Equal("Bullets", turret.activeAmmo.name);
 		Assert.Equal(-1, turret.activeAmmo.amount);
 	}
+
+	[Fact]
+	public void ATurretWithoutAGunBarrelAimsAndFiresWithItsOwnTransform()
+	{
+		TurningTurret turret = null;
+		Unit enemy = null;
+		Offline(delegate
+		{
+			enemy = Target(new Vector3(0, 0, 14), 2, 0);
+			var head = new GameObject("Turret");
+			head.transform.parent = Target(Vector3.zero, 1).transform;
+			head.transform.localPosition = new Vector3(0, 1f, 0);
+			turret = head.AddComponent<TurningTurret>();
+			turret.firingPoint = new GameObject("Muzzle") { transform = { parent = head.transform, localPosition = new Vector3(0, 0, 3f) } }.transform;
+			new GameObject("Shells") { transform = { parent = head.transform } }.AddComponent<Ammunition>();
+		});
+		turret.targetPos = enemy.transform.position + Vector3.up;
+		Assert.True(Engine.RunUntil(() => turret.readyToFire, 2f));
+		Assert.True(turret.Fire());
+		Assert.InRange(enemy.currentHealth, 900f, 950f);
+	}
 }

@@ -116,6 +116,7 @@ public class MissionKitTests
 		// Under a quarter: backs away
 		near.transform.position = new Vector3(0f, 0f, 6f);
 		Assert.True(Engine.RunUntil(() => car.acceleration < -0.9f && Gear(car) == 0, 2f));
+		Assert.InRange(car.steering, -0.1f, 0.1f);
 		Object.Destroy(near.gameObject);
 		Engine.Run(0.2f);
 		// Hurt (shields): twice its range for 5 s, so the enemy at 60
@@ -281,15 +282,22 @@ public class MissionKitTests
 	{
 		Mission mission = null;
 		var ended = new List<bool>();
-		Scene(() => (mission = new GameObject("Mission").AddComponent<Mission>()).failureMessages = new[] { "lost" });
+		Scene(delegate
+		{
+			mission = new GameObject("Mission").AddComponent<Mission>();
+			mission.successMessages = new[] { "won" };
+			mission.failureMessages = new[] { "lost" };
+		});
 		Assert.True(Mission.isInProgress);
 		Mission.AddStatusCallback(ended.Add);
-		// Win: over at once, with no status callbacks or final message
+		// Win: over at once, telling the status callbacks once and with a final message
+		Mission.Win();
 		Mission.Win();
 		Engine.Run(0.4f);
-		Assert.True(mission.missionIsOver && mission.successful && !Mission.isInProgress && mission.finalMessage == null && ended.Count == 0);
+		Assert.True(mission.missionIsOver && mission.successful && !Mission.isInProgress && mission.finalMessage == "won" && ended.Single());
 
 		Mission.ResetMission();
+		ended.Clear();
 		Mission.ObjectiveStatusCallback hold = s => { s.text = "Hold"; s.progress = 1f; }, mark = s => { s.text = "Mark"; s.progress = 0.5f; s.changed = true; };
 		Mission.AddObjective(hold, true);
 		Mission.AddObjective(hold, true);
@@ -301,5 +309,58 @@ public class MissionKitTests
 		Assert.True(Engine.RunUntil(() => mission.missionIsOver, 1f));
 		Assert.Equal(new object[] { "- (Failed) Hold", "lost", false, false }, new object[] { Mission.primaryObjectives.Single().text, mission.finalMessage, mission.successful, ended.Single() });
 		Mission.RemoveStatusCallback(ended.Add);
+	}
+
+	[Fact]
+	public void KitPartsWorkWithoutTheirOptionalPiecesAndTheCameraTakesEachEscapeOnce()
+	{
+		var errors = new List<string>();
+		FollowCamera cam = null;
+		Light light = null;
+		Sound hum = null;
+		GameObject boom = null;
+		Scene(delegate
+		{
+			cam = new GameObject("Camera").AddComponent<FollowCamera>();
+			FollowCamera.target = U("Tank", 0f, 0f, 1).transform;
+			(light = new GameObject("Shield Light").AddComponent<Light>()).gameObject.AddComponent<ShieldLight>();
+			(hum = new GameObject("Engine").AddComponent<Sound>()).clip = AudioClip.Create("Hum", 1f);
+			hum.minRange = 5f;
+			hum.maxRange = 50f;
+			boom = new GameObject("Boom");
+			var bang = boom.AddComponent<DetonatorSound>();
+			bang.audioClips = new[] { AudioClip.Create("Bang", 1f) };
+			bang.on = false;
+			boom.AddComponent<Detonator>();
+			new GameObject("GUI").AddComponent<GUIManager>().gameObject.AddComponent<LoadingScreen>();
+		});
+		Debug.Logged += errors.Add;
+		Ui gui = ngui.gui;
+		ngui.gui = null;
+		FieldInfo pause = typeof(FollowCamera).GetField("pause", BindingFlags.NonPublic | BindingFlags.Instance);
+		FieldInfo fixedTime = typeof(Engine).GetField("fixedTime", BindingFlags.NonPublic | BindingFlags.Static);
+		// One press of Escape pauses once, in a frame with no physics step (pressed just after a step) and in one with two
+		foreach (float lag in new[] { 0.005f, 0.045f })
+		{
+			do Engine.Frame(); while (Time.realtimeSinceStartup - (float)fixedTime.GetValue(null) > 0.005f);
+			while (Time.realtimeSinceStartup - (float)fixedTime.GetValue(null) < lag) { }
+			Input.Press(KeyCode.Escape);
+			Engine.Frame();
+			Input.Release(KeyCode.Escape);
+			Engine.Run(0.1f);
+			Assert.Equal(lag < 0.01f, (bool)pause.GetValue(cam));
+		}
+		ngui.gui = gui;
+
+		// No unit: the shield light at its least; a switched-off detonator sound plays nothing; the sound's own ranges
+		Assert.Equal(0.25f, light.intensity);
+		Assert.Null(boom.GetComponent<AudioSource>());
+		Assert.True(hum.Play());
+		Assert.Equal(new[] { 5f, 50f }, new[] { hum.audio.minDistance, hum.audio.maxDistance });
+		// A loading screen without a background draws its bar over the screen
+		LoadingScreen.LoadLevel("Tutorial", true);
+		Find("GUI").SendMessage("_OnGUI");
+		Debug.Logged -= errors.Add;
+		Assert.DoesNotContain(errors, e => e.StartsWith("Exception"));
 	}
 }

@@ -53,7 +53,7 @@ public class RulesTests
 		Engine.Loading(() => users = new GameObject("Users").AddComponent<network_users>());
 		Engine.Run(0.05f);
 		int[][] edges = { new[] { 9, 0, 10 }, new[] { 10, 1, 30 }, new[] { 29, 1, 30 }, new[] { 30, 2, 90 }, new[] { 499, 4, 500 },
-			new[] { 2500, 9, 5000 }, new[] { 29999, 17, 30000 }, new[] { 30000, 18, 40000 }, new[] { 40000, 18, 0 }, new[] { 300000, 0, 0 } };
+			new[] { 2500, 9, 5000 }, new[] { 29999, 17, 30000 }, new[] { 30000, 18, 40000 }, new[] { 40000, 18, 0 }, new[] { 300000, 18, 0 } };
 		foreach (int[] e in edges)
 		{
 			NetworkUser u = users.AddNewUser("u" + e[0], e[0].ToString(), e[0].ToString(), "0", 0, true, false, false);

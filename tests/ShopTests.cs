@@ -60,6 +60,13 @@ public class ShopTests
 		PlayerPrefs.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "prefs-" + uid + ".txt"));
 		Assert.Equal(0.8f, PlayerPrefs.GetFloat("musicVolume"));
 
+		// The slider's change handlers, with the panel shown: the new values stay
+		ngui.gui.optionsPanel.Visible = true;
+		GameObject.Find("Core").SendMessage("OnChangeMusic", 0.4f);
+		GameObject.Find("Core").SendMessage("OnChangeQuality", 3f);
+		Engine.Run(0.05f);
+		Assert.Equal(new[] { 0.4f, 0.4f, 3f }, new[] { ngui.gui.optionsPanel.VolumeMusic, core.sounds.music.volume, ngui.gui.optionsPanel.Quality });
+
 		core.options.Fullscreen();
 		Assert.True(Screen.fullScreen);
 		core.options.WindowMode();
