@@ -207,7 +207,7 @@ public class BattleTests
 			Press(KeyCode.Alpha3);
 			Assert.True(Client.Until(() => mine.GetComponentInChildren<TurningTurret>().useDamage == 100f));
 			Press(KeyCode.Alpha4);
-			Assert.True(Client.Until(() => Mathf.Abs(mine.GetComponent<UnrialTankMovement>().maxSpeed - 15.3f) < 0.01f));
+			Assert.True(Client.Until(() => mine.GetComponent<UnrialTankMovement>().maxSpeed == 10.3f + 5f));
 			Assert.Equal(new[] { "0", "0", "0" }, new[] { ngui.gui.rashod.Guard, ngui.gui.rashod.Expl, ngui.gui.rashod.Speed });
 		}
 
