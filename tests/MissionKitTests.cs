@@ -19,6 +19,8 @@ public class MissionKitTests
 			new GameObject("Core").AddComponent<photon>().gameObject.AddComponent<core>();
 			build();
 		});
+		// Core's Start takes its second step in the second frame, however slow the first
+		Engine.Frame();
 		Engine.Run(0.05f);
 	}
 
@@ -319,6 +321,9 @@ public class MissionKitTests
 		Light light = null;
 		Sound hum = null;
 		GameObject boom = null;
+		// Without ngui.gui the camera's pause follows Escape alone, from its very first step
+		Ui gui = ngui.gui;
+		ngui.gui = null;
 		Scene(delegate
 		{
 			cam = new GameObject("Camera").AddComponent<FollowCamera>();
@@ -335,8 +340,6 @@ public class MissionKitTests
 			new GameObject("GUI").AddComponent<GUIManager>().gameObject.AddComponent<LoadingScreen>();
 		});
 		Debug.Logged += errors.Add;
-		Ui gui = ngui.gui;
-		ngui.gui = null;
 		FieldInfo pause = typeof(FollowCamera).GetField("pause", BindingFlags.NonPublic | BindingFlags.Instance);
 		FieldInfo fixedTime = typeof(Engine).GetField("fixedTime", BindingFlags.NonPublic | BindingFlags.Static);
 		// One press of Escape pauses once, in a frame with no physics step (pressed just after a step) and in one with two
@@ -347,7 +350,8 @@ public class MissionKitTests
 			Input.Press(KeyCode.Escape);
 			Engine.Frame();
 			Input.Release(KeyCode.Escape);
-			Engine.Run(0.1f);
+			float pressed = (float)fixedTime.GetValue(null);
+			Engine.RunUntil(() => (float)fixedTime.GetValue(null) > pressed, 1f);
 			Assert.Equal(lag < 0.01f, (bool)pause.GetValue(cam));
 		}
 		ngui.gui = gui;
