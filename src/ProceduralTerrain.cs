@@ -92,7 +92,7 @@ public class ProceduralTerrain : MonoBehaviour
 			mActiveRange *= config.activeRange;
 			mInactiveRange *= config.activeRange;
 			mDestroyRange = Mathf.Max(mInactiveRange * 1.25f, mDestroyRange);
-			mFreeMemRange = Mathf.Max(mFreeMemRange * 1.25f, mFreeMemRange);
+			mFreeMemRange = Mathf.Max(mDestroyRange * 1.25f, mFreeMemRange);
 
 			mSize = new Vector3(config.size, config.height, config.size);
 			mInvSize = 1f / config.size;
@@ -478,7 +478,8 @@ public class ProceduralTerrain : MonoBehaviour
 				// Create structures
 				Transform t = mTerrainGO.transform;
 
-				foreach (PlacementTree.Entry e in mMyPlaceables)
+				// Without placeables the terrain has no list of its own, and no structures
+				if (mMyPlaceables != null) foreach (PlacementTree.Entry e in mMyPlaceables)
 				{
 					Vector3 pos = new Vector3(e.pos.x, 0f, e.pos.y);
 

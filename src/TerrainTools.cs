@@ -101,11 +101,11 @@ public class TerrainTools : MonoBehaviour
 		int ex = Mathf.RoundToInt((pos.x + size.x) * scale.x);
 		int ez = Mathf.RoundToInt((pos.y + size.y) * scale.y);
 
-		if (sx < 0) { ex += sx; sx = 0; }
-		else if (ex > htSize) ex = htSize;
+		if (sx < 0) sx = 0;
+		if (ex > htSize) ex = htSize;
 
-		if (sz < 0) { ez += sz; sz = 0; }
-		else if (ez > htSize) ez = htSize;
+		if (sz < 0) sz = 0;
+		if (ez > htSize) ez = htSize;
 
 		int count = 0;
 

@@ -59,7 +59,7 @@ public class WorkerThread : MonoBehaviour
 
     void OnApplicationQuit ()
     {
-        if (mThread != null) mThread.Abort();
+        if (mThread != null) { mThread.Abort(); while (mThread.IsAlive) Thread.Sleep(1); }
         mThread = null;
         mFunctions.Clear();
     }

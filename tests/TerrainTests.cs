@@ -9,16 +9,23 @@ public class TerrainTests
 {
 	/// <summary>Loads the kit scene "Frozen" and runs until the tiles around the player are made; the terrain alone: no tank
 	/// spawns, so the respawner at the origin is the player.</summary>
-	static Transform Frozen()
+	static Transform Frozen(bool bare = false)
 	{
 		Engine.Reset();
 		Engine.Loading(KitScenes.Frozen);
 		GameObject.Find("Player").GetComponent<RespawnUnit>().prefab = null;
+		// bare: a config with no placeables, whose list is made anew
+		if (bare)
+		{
+			TerrainConfig.Instance.placeables = new TerrainConfig.Placeable[0];
+			Placeables.SetValue(null, null);
+		}
 		Assert.True(Engine.RunUntil(() => ProceduralTerrain.finishedInitializing && Made().Length == 5, 10f));
 		Engine.Run(0.5f);
 		return GameObject.Find("Player").transform;
 	}
 
+	static readonly System.Reflection.FieldInfo Placeables = typeof(ProceduralTerrain).GetField("mPlaceables", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
 	static ProceduralTerrain[] Made() { return ProceduralTerrain.list.Where(t => t.terrain != null).ToArray(); }
 	static ProceduralTerrain First { get { return GameObject.Find("Procedural Terrain").GetComponent<ProceduralTerrain>(); } }
 	static Transform[] Structures(ProceduralTerrain t) { return t.terrain.transform.Cast<Transform>().Where(s => s.name != "Enemy Tank").ToArray(); }
@@ -131,16 +138,27 @@ public class TerrainTests
 	[Fact]
 	public void FlatteningLevelsToTheCentreAndRampsBackToTheNoise()
 	{
-		Frozen();
+		// Without placeables the tiles are still made, bare
+		Frozen(true);
+		Placeables.SetValue(null, null);
+		Assert.Empty(Made().SelectMany(m => m.terrain.transform.Cast<Transform>()));
 		ProceduralTerrain t = First;
 		float[,] before = (float[,])t.heightmapData.Clone();
-		float centre = t.SampleHeight(10f, 20f) / t.size.y;
-		new FlattenTerrain(new Vector2(10f, 20f), 5f, 10f).Execute(t);
-		for (int x = -10; x <= 30; ++x)
+		// Inside the tile, and from before its minimum (x = -126 is its sample 2)
+		foreach (int cx in new[] { 10, -126 })
 		{
-			float d = Mathf.Abs(x - 10), old = before[148, x + 128];
-			Assert.Equal(d <= 5f ? centre : Mathf.Lerp(centre, old, (d - 5f) / 10f), t.heightmapData[148, x + 128], 1e-5);
+			float centre = t.SampleHeight(cx, 20f) / t.size.y;
+			new FlattenTerrain(new Vector2(cx, 20f), 5f, 10f).Execute(t);
+			for (int x = Mathf.Max(-20, -128 - cx); x <= 20; ++x)
+			{
+				float d = Mathf.Abs(x), old = before[148, cx + x + 128];
+				Assert.Equal(d <= 5f ? centre : Mathf.Lerp(centre, old, (d - 5f) / 10f), t.heightmapData[148, cx + x + 128], 1e-5);
+			}
 		}
+		// A flat circle wider than the tile, from before its minimum past its far edge, levels all of it
+		float level = t.SampleHeight(21f, 21f) / t.size.y;
+		new FlattenTerrain(new Vector2(21f, 21f), 300f, 0f).Execute(t);
+		Assert.All(t.heightmapData.Cast<float>(), h => Assert.Equal(level, h, 1e-5));
 	}
 
 	[Fact]
