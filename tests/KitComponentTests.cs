@@ -215,9 +215,9 @@ public class KitComponentTests
 		Engine.Run(2f);
 		Assert.InRange(Vector3.Distance(MainCamera.main.transform.position, player.transform.position + Vector3.up * 3f), 0f, 25f);
 
-		// A touch drag on the background
+		// A touch drag on the background: 100 px right gives 0.5, which drifts back a tenth each physics step
 		GameObject fon = Client.Drag(0.05f);
-		Assert.InRange(FonInput.fonInput.x, 0.2f, 0.5f);
+		Assert.InRange(FonInput.fonInput.x, 0.05f, 0.5f);
 		Assert.Equal(0f, FonInput.fonInput.y);
 		fon.SendMessage("OnPress", false);
 		Assert.True(FonInput.fire);
