@@ -140,6 +140,7 @@ public class TerrainTests
 	{
 		// Without placeables the tiles are still made, bare
 		Frozen(true);
+		// The list is static: the next scene, as the start loads it, makes it again from its own config
 		Placeables.SetValue(null, null);
 		Assert.Empty(Made().SelectMany(m => m.terrain.transform.Cast<Transform>()));
 		ProceduralTerrain t = First;
