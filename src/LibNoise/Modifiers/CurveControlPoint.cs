@@ -1,6 +1,6 @@
 using LibNoise;
 
-namespace LibNoise.Modfiers
+namespace LibNoise.Modifiers
 {
     /// <summary>
     /// Maps one input to one output; as a struct, copies are independent.
