@@ -39,10 +39,10 @@ public class photon : Photon.MonoBehaviour
 		if(GameObject.FindGameObjectsWithTag("RasxodGO").Length < maxRashod)
 		{
 			print ("Create Rasxod");
-			GameObject[] spawnPointsTanks = GameObject.FindGameObjectsWithTag("RasxodSpawn");
-			int rand = UnityEngine.Random.Range (0, spawnPointsTanks.Length);
+			GameObject[] spawnPointsRasxod = GameObject.FindGameObjectsWithTag("RasxodSpawn");
+			int rand = UnityEngine.Random.Range (0, spawnPointsRasxod.Length);
 			int rand1 = UnityEngine.Random.Range(0, rasxod.Length);	
-			PhotonNetwork.InstantiateSceneObject(rasxod[rand1].name, spawnPointsTanks[rand].transform.position, Quaternion.identity, 9, null);	
+			PhotonNetwork.InstantiateSceneObject(rasxod[rand1].name, spawnPointsRasxod[rand].transform.position, Quaternion.identity, 9, null);	
 		}
 	}
 		
