@@ -125,8 +125,7 @@ public class photon : Photon.MonoBehaviour
 	void UpdatePlayerList(PhotonPlayer am, int kills, int deaths, int group)
 	{
 		bool add = false;
-		List<MyPlayer> addPlayersList = playersList;
-		foreach(MyPlayer player in addPlayersList)
+		foreach(MyPlayer player in playersList)
 		{
 			if(player.photonPlayer == am)
 			{
