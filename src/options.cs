@@ -157,9 +157,9 @@ public class options : MonoBehaviour
         return false;
     }
 
-    private int BooleanToInt(bool bool1)
+    private int BooleanToInt(bool value)
     {
-        if (bool1)
+        if (value)
         {
             return 1;
         }
