@@ -330,10 +330,10 @@ public class TurningTurret : MonoBehaviour
 					}
 				// Figure out how far the ray has to travel
 				RaycastHit hit;
-				Vector3	rotation	= firingPoint.rotation * Vector3.forward;
+				Vector3	direction	= firingPoint.rotation * Vector3.forward;
 				float	range		= rangeOfFire;
 
-				if (Physics.Raycast(firingPoint.position, rotation, out hit, range))
+				if (Physics.Raycast(firingPoint.position, direction, out hit, range))
 				{
 					if(gunBarrel2 == null)
 						mAimingPos = hit.point;
@@ -353,10 +353,10 @@ public class TurningTurret : MonoBehaviour
 					mWillFireOnEnemy = false;
 					
 					if(gunBarrel2 == null)
-						mAimingPos = firingPoint.position + rotation * range;
+						mAimingPos = firingPoint.position + direction * range;
 					else if(isFireShot == false)
 						{
-							mAimingPos = firingPoint1.position + rotation * range;
+							mAimingPos = firingPoint1.position + direction * range;
 						}
 				}
 				// Set the laser's size and color
@@ -382,10 +382,10 @@ public class TurningTurret : MonoBehaviour
 				mLaserRenderer2.enabled = true;
 				// Figure out how far the ray has to travel
 				RaycastHit hit;
-				Vector3	rotation	= firingPoint2.rotation * Vector3.forward;
+				Vector3	direction	= firingPoint2.rotation * Vector3.forward;
 				float	range		= rangeOfFire;
 
-				if (Physics.Raycast(firingPoint2.position, rotation, out hit, range))
+				if (Physics.Raycast(firingPoint2.position, direction, out hit, range))
 				{
 					if(isFireShot == true)
 						mAimingPos = hit.point;
@@ -399,7 +399,7 @@ public class TurningTurret : MonoBehaviour
 				{
 					mWillFireOnEnemy = false;
 					if(isFireShot == true)
-						mAimingPos = firingPoint2.position + rotation * range;
+						mAimingPos = firingPoint2.position + direction * range;
 				}
 				// Set the laser's size and color
 				Color c = Ammunition.GetLaserColor(mActiveAmmo.damageType);
@@ -498,12 +498,12 @@ public class TurningTurret : MonoBehaviour
 
 		// We're still going to need to find the impact point, either for effects, or for damage, or just for defining where the bullet path should end.
 		RaycastHit hit;
-		Vector3	rotation	= (gunBarrel != null ? gunBarrel : transform).rotation * Vector3.forward;
+		Vector3	direction	= (gunBarrel != null ? gunBarrel : transform).rotation * Vector3.forward;
 		Vector3 t;
 
-		if (Physics.Raycast(firingPoint.position, rotation, out hit, rangeOfFire))
+		if (Physics.Raycast(firingPoint.position, direction, out hit, rangeOfFire))
 			t = hit.point + hit.normal * 0.5f;
-		else t = firingPoint.position + rotation * rangeOfFire;
+		else t = firingPoint.position + direction * rangeOfFire;
 
 		// Create a delayed explosion
 		if (mActiveAmmo.explosionPrefab != null)
@@ -564,14 +564,14 @@ public class TurningTurret : MonoBehaviour
 		// Create a firing effect
 		if (mActiveAmmo.firingPrefab != null)
 		{
-			Object.Instantiate(mActiveAmmo.firingPrefab, firingPoint.position, Quaternion.LookRotation(rotation));
+			Object.Instantiate(mActiveAmmo.firingPrefab, firingPoint.position, Quaternion.LookRotation(direction));
 		}
 		
 		// Apply a knockback force if it's a strong enough rocket
 		if (mActiveAmmo.knockbackForce != 0f)
 		{
 			Rigidbody rb = ToolsUI.GetRigidbody(transform);
-			if (rb != null) rb.AddForceAtPosition(-rotation * mActiveAmmo.knockbackForce * 1000f, firingPoint.position);
+			if (rb != null) rb.AddForceAtPosition(-direction * mActiveAmmo.knockbackForce * 1000f, firingPoint.position);
 		}
 
 		// No longer "about to hit"
