@@ -250,7 +250,7 @@ public class UnitHUD : Photon.MonoBehaviour
 		
 		if (mHealthAlpha > 0.001f)
 		{
-			bool draw1 = mRechargeAlpha > 0.001f;
+			bool drawRecharge = mRechargeAlpha > 0.001f;
 			
 			if (mUnit.baseHealth > 0)
 			{
@@ -265,14 +265,14 @@ public class UnitHUD : Photon.MonoBehaviour
 
 				GUI.color = new Color(0f, 0f, 0f, mHealthAlpha);
 				GUI.DrawTexture(new Rect(pos.x - 25, pos.y - 3, 50, 6), ToolsUI.blankTexture);
-				float healthBar1 = Mathf.Clamp01(2f - health*2f);
-				float healthBar2 = Mathf.Clamp01(health * 2f);
-				GUI.color = new Color(healthBar1, healthBar2, healthBar2 * 0.15f, mHealthAlpha);
+				float red = Mathf.Clamp01(2f - health*2f);
+				float green = Mathf.Clamp01(health * 2f);
+				GUI.color = new Color(red, green, green * 0.15f, mHealthAlpha);
 				GUI.DrawTexture(new Rect(pos.x - 24, pos.y - 2, 48f * health, 4), ToolsUI.blankTexture);
 			}
 
 			// Turret recharge meter
-			if (draw1)
+			if (drawRecharge)
 			{
 				GUI.color = new Color(0f, 0f, 0f, mRechargeAlpha);
 				GUI.DrawTexture(new Rect(pos.x - 25, pos.y + 2, 50, 6), ToolsUI.blankTexture);
@@ -294,12 +294,12 @@ public class UnitHUD : Photon.MonoBehaviour
 				Color c = mTurret.lockedOnEnemy ? Color.red : Color.white; 
 				if (mAim != null)
 				{
-					Unit unit = mAim.enemy;
-					Unit un = mAim.unit;
-					if (unit != null && un != null)
+					Unit enemy = mAim.enemy;
+					Unit unit = mAim.unit;
+					if (enemy != null && unit != null)
 					{
-						c = (unit.faction == un.faction) ? Color.green : Color.red;
-						if (un.faction == 3)
+						c = (enemy.faction == unit.faction) ? Color.green : Color.red;
+						if (unit.faction == 3)
 						{
 							c = Color.red;
 						}
