@@ -8,11 +8,11 @@ public class RotateOverTime : MonoBehaviour
 
 	void Update ()
 	{
-		Quaternion mDown = transform.localRotation;
+		Quaternion current = transform.localRotation;
 		// The step scales with deltaTime, so speed does not depend on frame rate. At 60 fps and 1
 		// rotation per second, each frame turns 6 degrees.
 		Quaternion rot = Quaternion.AngleAxis((Time.deltaTime * 360f * rotationsPerSecond), axis);
 		// Multiplying on the right turns about the object's local axis.
-		transform.localRotation = mDown * rot;
+		transform.localRotation = current * rot;
 	}
 }
