@@ -57,7 +57,7 @@ public class UnrialTankMovement : Photon.MonoBehaviour
 
 		private void FixedUpdate ()
 		{
-				Quaternion rg = rigidbody.transform.rotation;
+				Quaternion startRotation = rigidbody.transform.rotation;
 				// Airborne, key speed bleeds 0.1 per step toward zero.
 				if (inAir) {
 						if (tanksVelocity > 0) {
@@ -135,16 +135,16 @@ public class UnrialTankMovement : Photon.MonoBehaviour
 										rigidbody.MoveRotation (rigidbody.rotation * Quaternion.Euler (0, controlRotation, 0));
 								} else {
 										Quaternion controlRotation = Quaternion.Euler (0, (-rotSpeed) * Time.fixedDeltaTime, 0);
-										rigidbody.MoveRotation (controlRotation * rg);
+										rigidbody.MoveRotation (controlRotation * startRotation);
 								}
 						}
 						if (Input.GetKey (KeyCode.RightArrow) || Input.GetKey (KeyCode.D)) {
 								if (Input.GetKey (KeyCode.DownArrow) || Input.GetKey (KeyCode.S)) {
 										Quaternion controlRotation = Quaternion.Euler (0, (-rotSpeed) * Time.fixedDeltaTime, 0);
-										rigidbody.MoveRotation (controlRotation * rg);
+										rigidbody.MoveRotation (controlRotation * startRotation);
 								} else {
 										Quaternion controlRotation = Quaternion.Euler (0, (rotSpeed) * Time.fixedDeltaTime, 0);
-										rigidbody.MoveRotation (controlRotation * rg);
+										rigidbody.MoveRotation (controlRotation * startRotation);
 								}
 				
 						}
