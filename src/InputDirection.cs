@@ -11,8 +11,8 @@ public class InputDirection : MonoBehaviour
 {
 	public GameObject visualizationTarget;
 	
-	public static float forward = 0f;
 	public static float steer = 0f;
+	public static float forward = 0f;
 	public static Vector3 lookDirection = Vector3.forward;
 	public static Vector3 controllerDirection = Vector3.forward;
 	public static float controllerMagnitude = 0f;
@@ -23,12 +23,12 @@ public class InputDirection : MonoBehaviour
 		// Keyboard input
 		if (Application.isEditor) {
 			// Read only in the editor; elsewhere these statics keep whatever other code writes.
-			forward = Input.GetAxis("Horizontal");
-			steer = Input.GetAxis("Vertical");
+			steer = Input.GetAxis("Horizontal");
+			forward = Input.GetAxis("Vertical");
 		}
 		
 		// Calculate the controller's angle and magnitude
-		controllerDirection = new Vector3(forward, 0f, steer);
+		controllerDirection = new Vector3(steer, 0f, forward);
 				lookDirection = transform.rotation * Vector3.forward;
 		// Flattened so camera pitch does not shorten or tilt the look direction.
 		lookDirection.y = 0f;
