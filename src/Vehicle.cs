@@ -153,17 +153,17 @@ public class Vehicle : MonoBehaviour
     {
         mWheels = new WheelData[4];
         // Front drives only the front pair, Back only the rear pair, and All drives both.
-        bool motor = wheelDrive != JWheelDrive.Back;
-        bool motor2 = wheelDrive != JWheelDrive.Front;
-        bool flag = wheelTurning != JWheelDrive.Back;
-        bool flag2 = wheelTurning != JWheelDrive.Front;
+        bool frontMotor = wheelDrive != JWheelDrive.Back;
+        bool backMotor = wheelDrive != JWheelDrive.Front;
+        bool frontSteer = wheelTurning != JWheelDrive.Back;
+        bool backSteer = wheelTurning != JWheelDrive.Front;
         // When both axles steer, each gets half the angle and the rear is inverted. For example,
         // 20 becomes +10 at the front and -10 at the rear.
-        float num = flag && flag2 ? maxSteerAngle * 0.5f : maxSteerAngle;
-        mWheels[0] = SetWheelParams(wheelFR, flag ? num : 0f, motor);
-        mWheels[1] = SetWheelParams(wheelFL, flag ? num : 0f, motor);
-        mWheels[2] = SetWheelParams(wheelBR, flag2 ? (-num) : 0f, motor2);
-        mWheels[3] = SetWheelParams(wheelBL, flag2 ? (-num) : 0f, motor2);
+        float steerAngle = frontSteer && backSteer ? maxSteerAngle * 0.5f : maxSteerAngle;
+        mWheels[0] = SetWheelParams(wheelFR, frontSteer ? steerAngle : 0f, frontMotor);
+        mWheels[1] = SetWheelParams(wheelFL, frontSteer ? steerAngle : 0f, frontMotor);
+        mWheels[2] = SetWheelParams(wheelBR, backSteer ? (-steerAngle) : 0f, backMotor);
+        mWheels[3] = SetWheelParams(wheelBL, backSteer ? (-steerAngle) : 0f, backMotor);
         foreach (WheelData T in mWheels)
         {
             WheelCollider col = T.col;
