@@ -117,29 +117,29 @@ public class Vehicle : MonoBehaviour
     /// </summary>
     public void ShiftUp()
     {
-        float num = Time.timeSinceLevelLoad;
-        if (num < mShiftDelay)
+        float now = Time.timeSinceLevelLoad;
+        if (now < mShiftDelay)
         {
             return;
         }
         if (mCurrentGear < gears.Length - 1)
         {
             mCurrentGear++;
-            mShiftDelay = num + 1f;
+            mShiftDelay = now + 1f;
         }
     }
 
     public void ShiftDown()
     {
-        float num = Time.timeSinceLevelLoad;
-        if (num < mShiftDelay)
+        float now = Time.timeSinceLevelLoad;
+        if (now < mShiftDelay)
         {
             return;
         }
         if (mCurrentGear > 0)
         {
             mCurrentGear--;
-            mShiftDelay = num + 0.1f;
+            mShiftDelay = now + 0.1f;
         }
     }
 
