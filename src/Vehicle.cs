@@ -146,7 +146,7 @@ public class Vehicle : MonoBehaviour
     void Start()
     {
         mRigidbody = rigidbody;
-        mAudioSource = base.GetComponent<AudioSource>();
+        mAudioSource = GetComponent<AudioSource>();
     }
 
     void SetupWheels()
@@ -278,7 +278,7 @@ public class Vehicle : MonoBehaviour
                 motorCount++;
             }
             // Repeat keeps the visual spin angle within [0, 360).
-            wheel.rotation = Mathf.Repeat(wheel.rotation + (deltaTime * (col).rpm * 6f), 360f);
+            wheel.rotation = Mathf.Repeat(wheel.rotation + (deltaTime * col.rpm * 6f), 360f);
             wheel.transform.localRotation = Quaternion.Euler(wheel.rotation, col.steerAngle, 0f);
             Vector3 v = wheel.startPos;
             v.y -= col.radius * 0.5f;
@@ -300,7 +300,7 @@ public class Vehicle : MonoBehaviour
         // With no driven wheels, the target stays 0.
         if (motorCount > 1)
         {
-            targetAvgRPM /= (float)motorCount;
+            targetAvgRPM /= motorCount;
         }
         // Engine RPM moves 5% per step toward |wheel rpm * gear ratio|. For example, 100 rpm in
         // first gear (15) targets 1500.
