@@ -45,8 +45,8 @@ public class PlayerRadar : Photon.MonoBehaviour
 			playerPos.y = 0;
 
 			float halfBox = width * 0.5f;
-			float x = (int)Screen.width / 2;
-			float y = (int)Screen.height - halfBox - 20;
+			float x = Screen.width / 2;
+			float y = Screen.height - halfBox - 20;
 
 			float halfSize = blip.width * scale;
 			float blipWidth = halfSize * 0.5f;
