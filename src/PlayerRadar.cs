@@ -48,8 +48,8 @@ public class PlayerRadar : Photon.MonoBehaviour
 			float x = Screen.width / 2;
 			float y = Screen.height - halfBox - 20;
 
-			float halfSize = blip.width * scale;
-			float blipWidth = halfSize * 0.5f;
+			float blipSize = blip.width * scale;
+			float blipHalfSize = blipSize * 0.5f;
 
 			if (mNextCheck < Time.time)
 			{
@@ -154,7 +154,7 @@ public class PlayerRadar : Photon.MonoBehaviour
 					float sinus = Time.time;
 					sinus -= Mathf.FloorToInt(sinus);
 
-					float radius = halfSize * (1f + sinus * 4f);
+					float radius = blipSize * (1f + sinus * 4f);
 					float r = radius * 0.5f;
 
 					GUI.color = new Color(1f, 1f, 1f, 1f - sinus);
@@ -165,7 +165,7 @@ public class PlayerRadar : Photon.MonoBehaviour
 				if (unit.radarIcon == null)
 				{
 					GUI.color = col;
-					GUI.DrawTexture(new Rect(px - blipWidth, py - blipWidth, halfSize, halfSize), blip);
+					GUI.DrawTexture(new Rect(px - blipHalfSize, py - blipHalfSize, blipSize, blipSize), blip);
 				}
 				else
 				{
