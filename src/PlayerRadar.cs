@@ -169,14 +169,14 @@ public class PlayerRadar : Photon.MonoBehaviour
 				}
 				else
 				{
-					float iconSz = scale * unit.radarIcon.width;
-					float iconSz1 = scale * unit.radarIcon.height;
+					float iconWidth = scale * unit.radarIcon.width;
+					float iconHeight = scale * unit.radarIcon.height;
 
-					float iconHalf0 = iconSz * 0.5f;
-					float iconHalf1 = iconSz1 * 0.5f;
+					float iconHalfWidth = iconWidth * 0.5f;
+					float iconHalfHeight = iconHeight * 0.5f;
 
 					GUI.color = col;
-					GUI.DrawTexture(new Rect(px - iconHalf0, py - iconHalf1, iconSz, iconSz1), unit.radarIcon);
+					GUI.DrawTexture(new Rect(px - iconHalfWidth, py - iconHalfHeight, iconWidth, iconHeight), unit.radarIcon);
 				}
 			}
 		}
