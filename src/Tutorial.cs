@@ -81,7 +81,7 @@ public class Tutorial : MonoBehaviour
 		{
 			foreach (string text in doneLines)
 			{
-				float time = 0.5f + (float)text.Length / 46f;
+				float time = 0.5f + text.Length / 46f;
 				float alpha = Mathf.Clamp01(2f * (1f - Mathf.Clamp01(time - delta)));
 				ToolsUI.DrawLabel(new Rect(0f, line++ * step, Screen.width, Screen.height), text, myStyle, alpha);
 				delta -= time;
@@ -91,7 +91,7 @@ public class Tutorial : MonoBehaviour
 		{
 			foreach (string text in toDoLines)
 			{
-				float time = 0.5f + (float)text.Length / 46f;
+				float time = 0.5f + text.Length / 46f;
 				float alpha = 1f - Mathf.Clamp01(time - delta);
 				ToolsUI.DrawLabel(new Rect(0f, line++ * step, Screen.width, Screen.height), text, myStyle, alpha);
 				delta -= time;
