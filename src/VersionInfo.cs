@@ -15,8 +15,8 @@ public class VersionInfo : MonoBehaviour
         text = text.Replace("|", "\n");
     }
 
-    void OnEnable() { GUIManager.AddGUI(gameObject, new GUIManager.GUICallback(CustomGUI), true); }
-    void OnDisable() { GUIManager.RemoveGUI(new GUIManager.GUICallback(CustomGUI)); }
+    void OnEnable() { GUIManager.AddGUI(gameObject, CustomGUI, true); }
+    void OnDisable() { GUIManager.RemoveGUI(CustomGUI); }
 
     void CustomGUI()
     {
