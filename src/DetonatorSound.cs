@@ -11,23 +11,23 @@ public class DetonatorSound : DetonatorComponent
 	
 	public override void Explode()
 	{
-		if (!this.on || this.detailThreshold > this.detail || this.audioClips == null || this.audioClips.Length == 0)
+		if (!on || detailThreshold > detail || audioClips == null || audioClips.Length == 0)
 			return;
 		
 		// Rounding makes the first and last clips half as likely as the rest: with three clips,
 		// values under 0.25 pick 0 and values above 0.75 pick 2.
-		int index = Mathf.RoundToInt(Random.value * (this.audioClips.Length - 1));
+		int index = Mathf.RoundToInt(Random.value * (audioClips.Length - 1));
 		
 		// The AudioSource is added on the first call and reused after.
 		AudioSource audio = gameObject.GetComponent<AudioSource>();
 		if (audio == null) audio = gameObject.AddComponent<AudioSource>();
-		audio.minDistance = this.minDistance;
-		audio.maxDistance = this.maxDistance;
+		audio.minDistance = minDistance;
+		audio.maxDistance = maxDistance;
 		audio.rolloffMode = AudioRolloffMode.Linear;
-		audio.volume = this.volume;
+		audio.volume = volume;
 		audio.playOnAwake = false;
 		audio.bypassEffects = true;
 		
-		audio.PlayOneShot(this.audioClips[index], 1.0f);
+		audio.PlayOneShot(audioClips[index], 1.0f);
 	}
 }
