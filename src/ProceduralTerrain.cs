@@ -449,7 +449,7 @@ public class ProceduralTerrain : MonoBehaviour
 			if (mTerrainIsBrandNew)
 			{
 				mTerrainIsBrandNew = false;
-				TerrainCollider tc = mTerrainGO.AddComponent<TerrainCollider>() as TerrainCollider;
+				TerrainCollider tc = mTerrainGO.AddComponent<TerrainCollider>();
 				tc.terrainData = mTerrain.terrainData;
 
 				TerrainConfig config = TerrainConfig.Instance;
