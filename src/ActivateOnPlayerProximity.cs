@@ -37,7 +37,7 @@ public class ActivateOnPlayerProximity : MonoBehaviour
 		}
 		else if (distanceToPlayer > distance * 1.1f)
 		{
-			if (gameObject.gameObject.activeSelf)
+			if (gameObject.activeSelf)
 			{
 				gameObject.SetActive(false);
 			}
