@@ -42,8 +42,8 @@ public class SelectTank: MonoBehaviour
             {
                 GameObject mainCamera = MainCamera.main.gameObject;
                 // Runs every frame with factor 0.1 toward the browsed tank's camera node.
-                mainCamera.transform.position = Interpolation.Linear(mainCamera.transform.position, this.tanks[mCurrentProfile].cameraNode.transform.position, 0.1f);
-                mainCamera.transform.rotation = Interpolation.Linear(mainCamera.transform.rotation, this.tanks[mCurrentProfile].cameraNode.transform.rotation, 0.1f);
+                mainCamera.transform.position = Interpolation.Linear(mainCamera.transform.position, tanks[mCurrentProfile].cameraNode.transform.position, 0.1f);
+                mainCamera.transform.rotation = Interpolation.Linear(mainCamera.transform.rotation, tanks[mCurrentProfile].cameraNode.transform.rotation, 0.1f);
             }
         }
     }
@@ -77,45 +77,45 @@ public class SelectTank: MonoBehaviour
         // Reload falls with upgrades, so the percent is subtracted, and float math keeps
         // fractions: 2.0 at upgrade 1 gives 2.0 - 2.0*5/100 = 1.9.
         ngui.gui.upgrade.Reload = (float.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["reload"]) -
-            float.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["reload"]) * SummPersent(this.tanks[mCurrentProfile].reload, upgradePersent) / 100).ToString();
-        ngui.gui.upgrade.UpgradeReload = (float.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["reload"]) * upgradePersent[this.tanks[mCurrentProfile].reload] / 100).ToString();
+            float.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["reload"]) * SummPersent(tanks[mCurrentProfile].reload, upgradePersent) / 100).ToString();
+        ngui.gui.upgrade.UpgradeReload = (float.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["reload"]) * upgradePersent[tanks[mCurrentProfile].reload] / 100).ToString();
         // Upgrade prices are two thirds of the tank price, truncated: 1000 gives 666.
         ngui.gui.upgrade.BaksReload = (GetInt("price1")*2/3).ToString();
         ngui.gui.upgrade.PlatinumReload = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price2"]) * 2 / 3).ToString();
         // Required level is the tank's base level plus its upgrade count: base 5 with 2 upgrades
         // gives 7.
-        ngui.gui.upgrade.BaksLeavelReload = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["level"]) + this.tanks[mCurrentProfile].reload).ToString();
+        ngui.gui.upgrade.BaksLeavelReload = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["level"]) + tanks[mCurrentProfile].reload).ToString();
         // Integer math truncates the gain: max 150 at upgrade 0 gives 150 + 450/100 = 154.
-        ngui.gui.upgrade.Max = (GetInt("max") + GetInt("max") * SummPersent(this.tanks[mCurrentProfile].max, upgradePersent) / 100).ToString();
+        ngui.gui.upgrade.Max = (GetInt("max") + GetInt("max") * SummPersent(tanks[mCurrentProfile].max, upgradePersent) / 100).ToString();
         // The gain shown uses the table entry at the current upgrade level: 150 * 3 / 100 = 4.
-        ngui.gui.upgrade.UpgradeMax = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["max"]) * upgradePersent[this.tanks[mCurrentProfile].max] / 100).ToString();
+        ngui.gui.upgrade.UpgradeMax = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["max"]) * upgradePersent[tanks[mCurrentProfile].max] / 100).ToString();
         ngui.gui.upgrade.BaksMax = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price1"]) * 2 / 3).ToString();
         ngui.gui.upgrade.PlatinumMax = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price2"]) * 2 / 3).ToString();
-        ngui.gui.upgrade.BaksLeavelMax = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["level"]) + this.tanks[mCurrentProfile].max).ToString();
-        ngui.gui.upgrade.Min = (GetInt("min") + GetInt("min") * SummPersent(this.tanks[mCurrentProfile].min, upgradePersent) / 100).ToString();
-        ngui.gui.upgrade.UpgradeMin = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["min"]) * upgradePersent[this.tanks[mCurrentProfile].min] / 100).ToString();
+        ngui.gui.upgrade.BaksLeavelMax = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["level"]) + tanks[mCurrentProfile].max).ToString();
+        ngui.gui.upgrade.Min = (GetInt("min") + GetInt("min") * SummPersent(tanks[mCurrentProfile].min, upgradePersent) / 100).ToString();
+        ngui.gui.upgrade.UpgradeMin = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["min"]) * upgradePersent[tanks[mCurrentProfile].min] / 100).ToString();
         ngui.gui.upgrade.BaksMin = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price1"]) * 2 / 3).ToString();
         ngui.gui.upgrade.PlatinumMin = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price2"]) * 2 / 3).ToString();
-        ngui.gui.upgrade.BaksLeavelMin = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["level"]) + this.tanks[mCurrentProfile].min).ToString();
-        ngui.gui.upgrade.Guard = (GetInt("guard") + GetInt("guard") * SummPersent(this.tanks[mCurrentProfile].guard, upgradePersent) / 100).ToString();
-        ngui.gui.upgrade.UpgradeGuard = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["guard"]) * upgradePersent[this.tanks[mCurrentProfile].guard] / 100).ToString();
+        ngui.gui.upgrade.BaksLeavelMin = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["level"]) + tanks[mCurrentProfile].min).ToString();
+        ngui.gui.upgrade.Guard = (GetInt("guard") + GetInt("guard") * SummPersent(tanks[mCurrentProfile].guard, upgradePersent) / 100).ToString();
+        ngui.gui.upgrade.UpgradeGuard = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["guard"]) * upgradePersent[tanks[mCurrentProfile].guard] / 100).ToString();
         ngui.gui.upgrade.BaksGuard = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price1"]) * 2 / 3).ToString();
         ngui.gui.upgrade.PlatinumGuard = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price2"]) * 2 / 3).ToString();
-        ngui.gui.upgrade.BaksLeavelGuard = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["level"]) + this.tanks[mCurrentProfile].guard).ToString();
-        ngui.gui.upgrade.Speed = (GetInt("speed") + GetInt("speed") * SummPersent(this.tanks[mCurrentProfile].speed, upgradePersent) / 100).ToString();
-        ngui.gui.upgrade.UpgradeSpeed = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["speed"]) * upgradePersent[this.tanks[mCurrentProfile].speed] / 100).ToString();
+        ngui.gui.upgrade.BaksLeavelGuard = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["level"]) + tanks[mCurrentProfile].guard).ToString();
+        ngui.gui.upgrade.Speed = (GetInt("speed") + GetInt("speed") * SummPersent(tanks[mCurrentProfile].speed, upgradePersent) / 100).ToString();
+        ngui.gui.upgrade.UpgradeSpeed = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["speed"]) * upgradePersent[tanks[mCurrentProfile].speed] / 100).ToString();
         ngui.gui.upgrade.BaksSpeed = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price1"]) * 2/3).ToString();
         ngui.gui.upgrade.PlatinumSpeed = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price2"]) * 2 / 3).ToString();
-        ngui.gui.upgrade.BaksLeavelSpeed = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["level"]) + this.tanks[mCurrentProfile].speed).ToString();
-        ngui.gui.upgrade.Hp = (GetInt("hp") + GetInt("hp") * SummPersent(this.tanks[mCurrentProfile].hp, upgradePersent) / 100).ToString();
-        ngui.gui.upgrade.UpgradeHp = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["hp"]) * upgradePersent[this.tanks[mCurrentProfile].hp] / 100).ToString();
+        ngui.gui.upgrade.BaksLeavelSpeed = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["level"]) + tanks[mCurrentProfile].speed).ToString();
+        ngui.gui.upgrade.Hp = (GetInt("hp") + GetInt("hp") * SummPersent(tanks[mCurrentProfile].hp, upgradePersent) / 100).ToString();
+        ngui.gui.upgrade.UpgradeHp = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["hp"]) * upgradePersent[tanks[mCurrentProfile].hp] / 100).ToString();
         ngui.gui.upgrade.BaksHp = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price1"]) * 2 / 3).ToString();
         ngui.gui.upgrade.PlatinumHp = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price2"]) * 2 / 3).ToString();
-        ngui.gui.upgrade.BaksLeavelHp = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["level"]) + this.tanks[mCurrentProfile].hp).ToString();
+        ngui.gui.upgrade.BaksLeavelHp = (int.Parse((string)((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["level"]) + tanks[mCurrentProfile].hp).ToString();
 
         ngui.gui.buyPanel.Id = mCurrentProfile;
         // Purchase is offered only for tanks not yet owned.
-        ngui.gui.buyPanel.Visible = !this.tanks[mCurrentProfile].bought;
+        ngui.gui.buyPanel.Visible = !tanks[mCurrentProfile].bought;
         ngui.gui.buyPanel.Price1 = ((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price1"].ToString();
         ngui.gui.buyPanel.Price2 = ((System.Collections.Hashtable)core.excel.paramList[mCurrentProfile])["price2"].ToString();
 
@@ -127,26 +127,26 @@ public class SelectTank: MonoBehaviour
         ngui.gui.upgrade.ColorSpeed = SetColor(ngui.gui.upgrade.BaksLeavelSpeed);
         ngui.gui.upgrade.ColorHp = SetColor(ngui.gui.upgrade.BaksLeavelHp);
 
-        ngui.gui.upgrade.VisibleUpgrade = this.tanks[mCurrentProfile].bought;
-        ngui.gui.upgrade.VisibleReload = GetVisible(this.tanks[mCurrentProfile].reload, upgradePersent, this.tanks[mCurrentProfile].bought, false);
-        ngui.gui.upgrade.VisibleBaksReload = GetVisible(this.tanks[mCurrentProfile].reload, upgradePersent, this.tanks[mCurrentProfile].bought, true);
-        ngui.gui.upgrade.VisibleMax = GetVisible(this.tanks[mCurrentProfile].max, upgradePersent, this.tanks[mCurrentProfile].bought, false);
-        ngui.gui.upgrade.VisibleBaksMax = GetVisible(this.tanks[mCurrentProfile].max, upgradePersent, this.tanks[mCurrentProfile].bought, true);
-        ngui.gui.upgrade.VisibleMin = GetVisible(this.tanks[mCurrentProfile].min, upgradePersent, this.tanks[mCurrentProfile].bought, false);
-        ngui.gui.upgrade.VisibleBaksMin = GetVisible(this.tanks[mCurrentProfile].min, upgradePersent, this.tanks[mCurrentProfile].bought, true);
-        ngui.gui.upgrade.VisibleGuard = GetVisible(this.tanks[mCurrentProfile].guard, upgradePersent, this.tanks[mCurrentProfile].bought, false);
-        ngui.gui.upgrade.VisibleBaksGuard = GetVisible(this.tanks[mCurrentProfile].guard, upgradePersent, this.tanks[mCurrentProfile].bought, true);
-        ngui.gui.upgrade.VisibleSpeed = GetVisible(this.tanks[mCurrentProfile].speed, upgradePersent, this.tanks[mCurrentProfile].bought, false);
-        ngui.gui.upgrade.VisibleBaksSpeed = GetVisible(this.tanks[mCurrentProfile].speed, upgradePersent, this.tanks[mCurrentProfile].bought, true);
-        ngui.gui.upgrade.VisibleHp = GetVisible(this.tanks[mCurrentProfile].hp, upgradePersent, this.tanks[mCurrentProfile].bought, false);
-        ngui.gui.upgrade.VisibleBaksHp = GetVisible(this.tanks[mCurrentProfile].hp, upgradePersent, this.tanks[mCurrentProfile].bought, true);
+        ngui.gui.upgrade.VisibleUpgrade = tanks[mCurrentProfile].bought;
+        ngui.gui.upgrade.VisibleReload = GetVisible(tanks[mCurrentProfile].reload, upgradePersent, tanks[mCurrentProfile].bought, false);
+        ngui.gui.upgrade.VisibleBaksReload = GetVisible(tanks[mCurrentProfile].reload, upgradePersent, tanks[mCurrentProfile].bought, true);
+        ngui.gui.upgrade.VisibleMax = GetVisible(tanks[mCurrentProfile].max, upgradePersent, tanks[mCurrentProfile].bought, false);
+        ngui.gui.upgrade.VisibleBaksMax = GetVisible(tanks[mCurrentProfile].max, upgradePersent, tanks[mCurrentProfile].bought, true);
+        ngui.gui.upgrade.VisibleMin = GetVisible(tanks[mCurrentProfile].min, upgradePersent, tanks[mCurrentProfile].bought, false);
+        ngui.gui.upgrade.VisibleBaksMin = GetVisible(tanks[mCurrentProfile].min, upgradePersent, tanks[mCurrentProfile].bought, true);
+        ngui.gui.upgrade.VisibleGuard = GetVisible(tanks[mCurrentProfile].guard, upgradePersent, tanks[mCurrentProfile].bought, false);
+        ngui.gui.upgrade.VisibleBaksGuard = GetVisible(tanks[mCurrentProfile].guard, upgradePersent, tanks[mCurrentProfile].bought, true);
+        ngui.gui.upgrade.VisibleSpeed = GetVisible(tanks[mCurrentProfile].speed, upgradePersent, tanks[mCurrentProfile].bought, false);
+        ngui.gui.upgrade.VisibleBaksSpeed = GetVisible(tanks[mCurrentProfile].speed, upgradePersent, tanks[mCurrentProfile].bought, true);
+        ngui.gui.upgrade.VisibleHp = GetVisible(tanks[mCurrentProfile].hp, upgradePersent, tanks[mCurrentProfile].bought, false);
+        ngui.gui.upgrade.VisibleBaksHp = GetVisible(tanks[mCurrentProfile].hp, upgradePersent, tanks[mCurrentProfile].bought, true);
 
         // Only an owned tank becomes the active one; browsing an unowned tank keeps the previous
         // choice.
-        if (this.tanks[mCurrentProfile].bought)
+        if (tanks[mCurrentProfile].bought)
         {
             currentProfile = mCurrentProfile;
-            tank = this.tanks[currentProfile].tank;
+            tank = tanks[currentProfile].tank;
             id = mCurrentProfile;
             ngui.gui.rashod.Visible = true;
         }
