@@ -166,9 +166,9 @@ public class SelectTank: MonoBehaviour
 
     /// <summary>
     /// Hidden for unowned tanks. Baks rows show while upgradeLevel is below 3; other rows while it
-    /// is below array.Length - 1, that is up to 3.
+    /// is below persent.Length - 1, that is up to 3.
     /// </summary>
-    private bool GetVisible(int upgradeLevel, int[] array, bool isBought, bool isBaks)
+    private bool GetVisible(int upgradeLevel, int[] persent, bool isBought, bool isBaks)
     {        
         if (!isBought)
         {
@@ -185,7 +185,7 @@ public class SelectTank: MonoBehaviour
                 return false;
             }
         }
-        if (upgradeLevel < array.Length - 1)
+        if (upgradeLevel < persent.Length - 1)
         {
             return true;
         }
