@@ -32,45 +32,45 @@ public class network_users : MonoBehaviour
     //Создает новый экземпляр пользователя и добавляет его в массив
     public NetworkUser AddNewUser(string uid, string score, string kill, string death, int mask, bool friend, bool top, bool tournament)
     {
-        NetworkUser temp = GetUserById(uid);
+        NetworkUser user = GetUserById(uid);
 
-        if (temp == null)
+        if (user == null)
         {
-            temp = NetworkUser.CreateInstance<NetworkUser>();
-            users.Add(temp);
+            user = NetworkUser.CreateInstance<NetworkUser>();
+            users.Add(user);
         }
-        temp.uid = uid;
-        temp.mask = mask;
+        user.uid = uid;
+        user.mask = mask;
 		if(friend)
-        temp.friend = friend;
+        user.friend = friend;
 		if(top)
-        temp.top = top;
+        user.top = top;
 		if(tournament)
-        temp.tournament = tournament;
+        user.tournament = tournament;
         if (score != null)
         {
         }
         if (score != null)
         {
-            temp.score = score;
+            user.score = score;
         }
         if (!tournament)
         {
-            temp.kill = kill;
+            user.kill = kill;
         }
         if (tournament)
         {
-            temp.tournamentKill = kill;
+            user.tournamentKill = kill;
         }
-        temp.death = death;
-        temp.first_name = "";
-        temp.full_name = "";
+        user.death = death;
+        user.first_name = "";
+        user.full_name = "";
         if (!tournament)
-            temp.leavel = GetLeavel(int.Parse(kill));
+            user.leavel = GetLeavel(int.Parse(kill));
         if (!tournament)
-            temp.nextEnemy = GetNextEnemy(int.Parse(kill));
-        player = temp;
-        return temp;
+            user.nextEnemy = GetNextEnemy(int.Parse(kill));
+        player = user;
+        return user;
     }
 
     int GetLeavel(int kill)
@@ -328,12 +328,12 @@ public class network_users : MonoBehaviour
     List<NetworkUser> Sort(List<NetworkUser> sortered, bool tournament)
     {
         List<NetworkUser> output = new List<NetworkUser>();
-        Dictionary<string, float> temp = new Dictionary<string, float>();
+        Dictionary<string, float> scores = new Dictionary<string, float>();
 
         foreach (NetworkUser user in sortered)
         {
             float score = float.Parse(user.score);
-            temp.Add(user.uid, score);
+            scores.Add(user.uid, score);
         }
 
         List<NetworkUser> rest = new List<NetworkUser>(sortered);
@@ -341,7 +341,7 @@ public class network_users : MonoBehaviour
         {
             foreach (NetworkUser user in rest)
             {
-                if (!SortIsThereAnyBigger(temp[user.uid], rest))
+                if (!SortIsThereAnyBigger(scores[user.uid], rest))
                 {
                     output.Add(user);
                     rest.Remove(user);
