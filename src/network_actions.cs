@@ -490,8 +490,8 @@ public class network_actions : MonoBehaviour
 
 	public IEnumerator SaveRekord (int kill, int death, int win)
 	{
-		WWW www2 = core.network.New("55", new Hashtable(){{"kill", kill}, {"death", death}, {"win", win}});
-			yield return StartCoroutine(core.network.Get(www2));
+		WWW www = core.network.New("55", new Hashtable(){{"kill", kill}, {"death", death}, {"win", win}});
+			yield return StartCoroutine(core.network.Get(www));
 		
 		yield return StartCoroutine (GetPlayerInfo (false));
 		yield return StartCoroutine (core.network.actions.GetFriendsScores ());
