@@ -27,7 +27,7 @@ public class PlayerListName : Photon.MonoBehaviour {
 										nguiEntry.name = entry.playerName;
 										nguiEntry.transform.parent = transform;
 										entry.ngui = nguiEntry;
-										(entry.ngui).GetComponent <UILabel> ().text = entry.playerName;
+										entry.ngui.GetComponent <UILabel> ().text = entry.playerName;
 										grid.Reposition ();
 										Debug.Log (">>>>entry.playerName: "+entry.playerName);
 								}
