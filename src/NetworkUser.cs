@@ -5,7 +5,7 @@ public class NetworkUser : ScriptableObject {
 	*(min(leavel,100)+ceil(string perc top)) +min(kill,100)+max(death,100)*2 +max(score,1000000)/1000 +10000000000 )
 	*(nextEnemy+1000000) +( (max(tournamentKill,100)+tournamentScore/1000) *100000000 ) */
 	public int mask = 0;
-	public UnityEngine.Texture2D photo;
+	public Texture2D photo;
 	
 	public string uid = string.Empty; //uid пользователя
 	public string first_name = "first_name"; //имя пользователя
@@ -27,7 +27,7 @@ public class NetworkUser : ScriptableObject {
 	
 	//---------------------------------
 	
-	public UnityEngine.Texture2D GetAvatar() {
+	public Texture2D GetAvatar() {
 		return photo;			
 	}	
 }
