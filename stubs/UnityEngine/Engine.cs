@@ -245,7 +245,7 @@ namespace UnityEngine
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			var root = original as GameObject ?? (original is Component ? ((Component)original).go : null);
-			if (root == null) { var copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null); return copy; }
+			if (root == null) return (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
 			var map = new Dictionary<object, object>();
 			Loading(delegate
 			{
