@@ -11,8 +11,8 @@ public class InputDirection : MonoBehaviour
 {
 	public GameObject visualizationTarget;
 	
-	public static float steer = 0f;
 	public static float forward = 0f;
+	public static float steer = 0f;
 	public static Vector3 lookDirection = Vector3.forward;
 	public static Vector3 controllerDirection = Vector3.forward;
 	public static float controllerMagnitude = 0f;
