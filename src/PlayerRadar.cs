@@ -32,8 +32,7 @@ public class PlayerRadar : Photon.MonoBehaviour
 		if (mUnitGO == null)
 		{
 			mUnit = ToolsUI.GetUnit(transform);
-			if (mUnit != null) mUnitGO = mUnit.gameObject;
-			if (mUnit != null) mVehicle = mUnit.GetComponent<Vehicle>();
+			if (mUnit != null) { mUnitGO = mUnit.gameObject; mVehicle = mUnit.GetComponent<Vehicle>(); }
 		}
 
 		if (background != null && blip != null)
